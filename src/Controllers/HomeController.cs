@@ -1,0 +1,69 @@
+using MapSuite_using_MVC.Models;
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Web;
+using System.Web.Mvc;
+
+namespace MapSuite_using_MVC.Controllers
+{
+    public partial class HomeController : Controller
+    {
+        [HttpPost]
+        public JsonResult OnlyProvinceAndDistrictWithSub_Attribute(helping hlp)
+        {
+            NDVEntities obj = new NDVEntities();
+            List<int> loc_List = obj.Locations.Where(yy => yy.Province_ID == hlp.Prov_ID && yy.District_ID == hlp.Dist_ID).Select(yy => yy.Location_ID).ToList();
+            Attribute attr = obj.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
+            obj.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr);
+            string[] tttt = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
+            var squb = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID == hlp.SubAttr).Select(x => x.SubAttr_Name);
+            List<Array> listOfMarkerValue_M = new List<Array>();
+            List<Array> listOfMarkerValue_F = new List<Array>();
+
+            for (int h = 0; h < loc_List.Count; h++)
+            {
+                var Location_Ids = loc_List.ElementAt(h);
+                List<int> listL_M = obj.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == Location_Ids).Select(zz => zz.Scenerio_ID).ToList();
+                List<int> listL_F = obj.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Female") && zz.Location_ID == Location_Ids).Select(zz => zz.Scenerio_ID).ToList();
+                for (int hi = 0; hi < listL_M.Count; hi++)
+                {
+                    var element1 = listL_M.ElementAt(hi);
+                    var element2 = listL_F.ElementAt(hi);
+                    long?[] marker_val_M = obj.Multi_Value.Where(x => x.Scenerio_ID == element1).Select(x => x.M_Attr_Value).ToArray();
+                    long?[] marker_val_F = obj.Multi_Value.Where(x => x.Scenerio_ID == element2).Select(x => x.M_Attr_Value).ToArray();
+                    listOfMarkerValue_M.Add(marker_val_M);
+                    listOfMarkerValue_F.Add(marker_val_F);
+                }
+            }
+
+
+            //-------for the arrays
+            List<long> marker_valsFinal_M = new List<long>();
+            List<long> marker_valsFinal_F = new List<long>();
+
+            for (int j = 0; j < listOfMarkerValue_M.Count; j++)
+            {
+                Array element_M = listOfMarkerValue_M.ElementAt(j);
+                Array element_F = listOfMarkerValue_F.ElementAt(j);
+
+                for (int s = 0; s < element_M.Length; s++)
+                {
+                    marker_valsFinal_M.Add((long)element_M.GetValue(s));
+                    marker_valsFinal_F.Add((long)element_F.GetValue(s));
+                }
+            }
+
+            long han_M = 0;
+            long han_F = 0;
+
+            for (int hM = hlp.SubAttr - 1; hM < marker_valsFinal_M.Count; hM = hM + tttt.Length)
+            {
+                han_M = han_M + marker_valsFinal_M.ElementAt(hM);
+                han_F = han_F + marker_valsFinal_F.ElementAt(hM);
+            }
+            object[] result = new object[] { squb, han_M, han_F };
+            return Json(result, JsonRequestBehavior.AllowGet);
+        }
+    }
+}
