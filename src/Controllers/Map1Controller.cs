@@ -9,7 +9,7 @@ using System.Data.Entity.Infrastructure;
 
 namespace MapSuite_using_MVC.Controllers
 {
-    public class Map1Controller : Controller
+    public partial class Map1Controller : Controller
     {
         [HttpPost]
         public JsonResult OnlyProvinceAndDistrictWithSub_Attribute(helping hlp)

@@ -5,11 +5,12 @@ using System.Web;
 using System.Web.Mvc;
 using System.Data.Entity;
 using MapSuite_using_MVC.Models;
+using Attribute = MapSuite_using_MVC.Models.Attribute;
 using System.Data.Entity.Core.Common;
 
 namespace MapSuite_using_MVC.Controllers
 {
-    public class HomeController : Controller
+    public partial class HomeController : Controller
     {
        
         [HttpPost]

@@ -6,7 +6,6 @@ using System.Web.Mvc;
 using MapSuite_using_MVC.Models;
 using System.Data;
 using System.Data.Entity;
-using MapSuite_using_MVC.Custom;
 
 namespace MapSuite_using_MVC.Controllers
 {

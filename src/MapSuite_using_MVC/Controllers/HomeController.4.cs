@@ -12,7 +12,7 @@ using System.Data.SqlClient;
 
 namespace MapSuite_using_MVC.Controllers
 {
-    public class HomeController : Controller
+    public partial class HomeController : Controller
     {
   
       

@@ -7,7 +7,7 @@ using MapSuite_using_MVC.Models;
 using MapSuite_using_MVC.Controllers;
 namespace MapSuite_using_MVC.Controllers
 {
-    public class Map1Controller : Controller
+    public partial class Map1Controller : Controller
     {
         [HttpPost]
         public JsonResult OnlyProvinceAndDistrictWithAttribute(helping hlp)

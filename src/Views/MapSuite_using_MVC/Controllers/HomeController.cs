@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
+using Attribute = MapSuite_using_MVC.Models.Attribute;
 
 namespace MapSuite_using_MVC.Controllers
 {

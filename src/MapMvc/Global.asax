@@ -1,0 +1,1 @@
+<%@ Application Inherits="MapSuite_using_MVC.MvcApplication" Language="C#" %>
