@@ -157,7 +157,7 @@ namespace MapSuite_using_MVC.Controllers
             attrlist.Insert(2, "Gender");
             attrlist.Insert(3, "Age Group");
 
-            string fname1 = "E:\\Internship\\NDV version 3 29oct\\NDV\\NDV\\file\\template.xls";
+            string fname1 = Server.MapPath("~/file/template.xls");
             Random random = new Random();
 
             Excel.Application xlApp = new Excel.Application();
