@@ -1013,11 +1013,13 @@ namespace MapSuite_using_MVC.Controllers
 
                     for (int i = 0; i < Location_Ids.Count; i++)
                     {
-                        var Scenerios_id = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == Location_Ids[i]).Select(zz => zz.Scenerio_ID).ToList();
+                        var Location_Id = Location_Ids[i];
+                        var Scenerios_id = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == Location_Id).Select(zz => zz.Scenerio_ID).ToList();
 
                         for (int j = 0; j < Scenerios_id.Count; j++)
                         {
-                            var Multi_Val = db.Multi_Value.Where(x => x.Scenerio_ID == Scenerios_id[j]).Select(x => x.M_Attr_Value).ToArray();
+                            var Scenerio_Id = Scenerios_id[j];
+                            var Multi_Val = db.Multi_Value.Where(x => x.Scenerio_ID == Scenerio_Id).Select(x => x.M_Attr_Value).ToArray();
                             temp.Add(Multi_Val);
                         }
                     }
@@ -1083,11 +1085,13 @@ namespace MapSuite_using_MVC.Controllers
 
             for (int i = 0; i < Location_Ids.Count; i++)
             {
-                var Scenerios_id = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == Location_Ids[i]).Select(zz => zz.Scenerio_ID).ToList();
+                var Location_Id = Location_Ids[i];
+                var Scenerios_id = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == Location_Id).Select(zz => zz.Scenerio_ID).ToList();
 
                 for (int j = 0; j < Scenerios_id.Count; j++)
                 {
-                    var Multi_Val = db.Multi_Value.Where(x => x.Scenerio_ID == Scenerios_id[j]).Select(x => x.M_Attr_Value).ToArray();
+                    var Scenerio_Id = Scenerios_id[j];
+                    var Multi_Val = db.Multi_Value.Where(x => x.Scenerio_ID == Scenerio_Id).Select(x => x.M_Attr_Value).ToArray();
                     temp.Add(Multi_Val);
                 }
             }
@@ -1148,11 +1152,13 @@ namespace MapSuite_using_MVC.Controllers
 
                     for (int i = 0; i < Location_Ids.Count; i++)
                     {
-                        var Scenerios_id = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == Location_Ids[i]).Select(zz => zz.Scenerio_ID).ToList();
+                        var Location_Id = Location_Ids[i];
+                        var Scenerios_id = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == Location_Id).Select(zz => zz.Scenerio_ID).ToList();
 
                         for (int j = 0; j < Scenerios_id.Count; j++)
                         {
-                            var Multi_Val = db.Multi_Value.Where(x => x.Scenerio_ID == Scenerios_id[j]).Select(x => x.M_Attr_Value).ToArray();
+                            var Scenerio_Id = Scenerios_id[j];
+                            var Multi_Val = db.Multi_Value.Where(x => x.Scenerio_ID == Scenerio_Id).Select(x => x.M_Attr_Value).ToArray();
                             temp.Add(Multi_Val);
                         }
                     }

@@ -14,6 +14,40 @@ namespace MapSuite_using_MVC.Controllers
 {
     public partial class Map1Controller : Controller
     {
+        public ActionResult Index()
+        {
+            Map Map1 = new Map("Map1", new System.Web.UI.WebControls.Unit(100, System.Web.UI.WebControls.UnitType.Percentage), new System.Web.UI.WebControls.Unit(510));
+            Map1.MapUnit = GeographyUnit.DecimalDegree;
+
+            var staticOverlay = new LayerOverlay("StaticOverlay");
+            staticOverlay.Layers.Add("CapitalLayer", new ShapeFileFeatureLayer(Server.MapPath("~/ShapeFiles/PAK_adm1.shp")));
+            staticOverlay.Layers.Add("DivisionLayer", new ShapeFileFeatureLayer(Server.MapPath("~/ShapeFiles/PAK_adm2.shp")));
+            staticOverlay.Layers.Add("DistrictLayer", new ShapeFileFeatureLayer(Server.MapPath("~/ShapeFiles/PAK_adm3.shp")));
+            staticOverlay.Layers.Add("TahseelLayer", new ShapeFileFeatureLayer(Server.MapPath("~/ShapeFiles/Pak_Tehsil_Boundary.shp")));
+            Map1.CustomOverlays.Add(staticOverlay);
+
+            var pakLayer = new ShapeFileFeatureLayer(Server.MapPath("~/ShapeFiles2/PAK_adm0.shp"));
+            var staticOverlay2 = new LayerOverlay("StaticOverlay2");
+            staticOverlay2.Layers.Add("PakLayer", pakLayer);
+            Map1.CustomOverlays.Add(staticOverlay2);
+
+            var hightLightDynamicOverlay = new LayerOverlay("HightLightDynamicOverlay");
+            hightLightDynamicOverlay.Layers.Add("HighLightLayer", new InMemoryFeatureLayer());
+            hightLightDynamicOverlay.Layers.Add("HighLightLayer2", new InMemoryFeatureLayer());
+            hightLightDynamicOverlay.Layers.Add("HighLightLayer3", new InMemoryFeatureLayer());
+            Map1.CustomOverlays.Add(hightLightDynamicOverlay);
+
+            pakLayer.Open();
+            Map1.CurrentExtent = pakLayer.GetBoundingBox();
+            pakLayer.Close();
+
+            ViewBag.map1 = Map1;
+
+            Session["Map1"] = Map1;
+
+            return View();
+        }
+
         #region Cascading dropdown
         [MapActionFilter]
         public JsonResult provinceToDivision(Map map, GeoCollection<object> args)
