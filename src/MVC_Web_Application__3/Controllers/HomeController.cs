@@ -24,6 +24,7 @@ namespace MapSuite_using_MVC.Controllers
             try
             {
                 attr = db.Attributes.First(aa => aa.Attribute_Name.Equals(name_col));
+                flag = true;
             }
             catch
             {
@@ -35,13 +36,14 @@ namespace MapSuite_using_MVC.Controllers
                 Models.Attribute a = new Models.Attribute();
                 a.Attribute_Name = name_col;
                 a.Flag = 1;
+                db.Attributes.Add(a);
+                db.SaveChanges();
             }
             int Attribute_Ids = 8;
             try
             {
                 attr = db.Attributes.First(aa => aa.Attribute_Name.Equals(name_col));
                 Attribute_Ids = attr.Attribute_ID;
-                flag = true;
             }
             catch
             {
@@ -51,10 +53,13 @@ namespace MapSuite_using_MVC.Controllers
             Sub_Attribute sub_att = new Sub_Attribute();
             if (!flag)
             {
-                for (int i = 1; i < res.Length; i++)
+                for (int i = 3; i < res.Length; i++)
                 {
+                    sub_att = new Sub_Attribute();
                     sub_att.Attribute_ID = Attribute_Ids;
                     sub_att.SubAttr_Name = res.ElementAt(i);
+                    db.Sub_Attribute.Add(sub_att);
+                    db.SaveChanges();
                 }
             }
             List<int> info = new List<int>();
@@ -75,6 +80,12 @@ namespace MapSuite_using_MVC.Controllers
                     foreach(var j in db.Scenerios.Where(sel => sel.Year == scn1.Year && sel.Location_ID == scn1.Location_ID && sel.Age == scn1.Age && sel.Gender == scn1.Gender))
                     {
                         sc1 = j;
+                    }
+                    if (sc1.Scenerio_ID == 0)
+                    {
+                        db.Scenerios.Add(scn1);
+                        db.SaveChanges();
+                        sc1 = scn1;
                     }
                             Scenerio_ID = sc1.Scenerio_ID;
                     info.Add(Scenerio_ID);
@@ -115,7 +126,7 @@ namespace MapSuite_using_MVC.Controllers
                 info1.Add(info2);
             }
             int j1 = 0;
-            for (int k = 3; k <= res1.Length / res.Length; k += 1)
+            for (int k = 1; k <= res1.Length / res.Length; k += 1)
             {
                 try
                 {
@@ -123,9 +134,12 @@ namespace MapSuite_using_MVC.Controllers
                     List<string> hlp = info1[k - 1];
                     for (int i = 0; i < hlp.Count; i++)
                     {
+                        npd = new New_People_Data();
                         npd.Scenerio_ID = Scenerio_lidyt;
-                        npd.Multi_Value_Name = res[i + 1];
+                        npd.Multi_Value_Name = res[i + 3];
                         npd.Multi_Value_Stats = int.Parse(hlp[i]);
+                        db.New_People_Data.Add(npd);
+                        db.SaveChanges();
                     }
                 }
                 catch

@@ -85,6 +85,8 @@ namespace MapSuite_using_MVC.Controllers
 
             if (po != null && po.Id == pp.Id)
             {
+                ndv.Problem_Post.Remove(po);
+                ndv.SaveChanges();
                 q = true;
             }
             else
@@ -197,6 +199,7 @@ namespace MapSuite_using_MVC.Controllers
             try
             {
                 att = ndv.Attributes.First(yy => yy.Attribute_Name.Equals(name));
+                check = true;
 
             }
             catch
@@ -212,6 +215,8 @@ namespace MapSuite_using_MVC.Controllers
                 var Attr_1 = new MapSuite_using_MVC.Models.Attribute();
                 Attr_1.Attribute_Name = name;
                 Attr_1.Flag = 1;
+                ndv.Attributes.Add(Attr_1);
+                ndv.SaveChanges();
 
             }
 
@@ -222,7 +227,6 @@ namespace MapSuite_using_MVC.Controllers
             {
                 att = ndv.Attributes.First(yy => yy.Attribute_Name.Equals(name));
                 Attr_id = att.Attribute_ID;
-                check = true;
             }
             catch
             {
@@ -239,8 +243,11 @@ namespace MapSuite_using_MVC.Controllers
             {
                 for (int i = 1; i < name_split_values.Length; i++)
                 {
+                    subattr_new = new MapSuite_using_MVC.Models.Sub_Attribute();
                     subattr_new.Attribute_ID = Attr_id;
                     subattr_new.SubAttr_Name = name_split_values.ElementAt(i);
+                    ndv.Sub_Attribute.Add(subattr_new);
+                    ndv.SaveChanges();
                    
 
                 }
@@ -288,6 +295,8 @@ namespace MapSuite_using_MVC.Controllers
 
                 if (ab == null)
                 {
+                    ndv.Scenerios.Add(sc);
+                    ndv.SaveChanges();
                     try
                     {
 
@@ -355,9 +364,12 @@ namespace MapSuite_using_MVC.Controllers
 
                             for (int jjj = 0; jjj < dyn_values.Count; jjj++)
                             {
+                                nnn = new MapSuite_using_MVC.Models.New_Place_Data();
                                 nnn.Scenerio_ID = valll;
                                 nnn.Multi_Value_Name = name_split_values[jjj + 1];
                                 nnn.Multi_Value_Stats = dyn_values.ElementAt(jjj);
+                                ndv.New_Place_Data.Add(nnn);
+                                ndv.SaveChanges();
 
                                
                             }

@@ -172,7 +172,7 @@ namespace MapSuite_using_MVC.Controllers
             string prev_pass = Request["email"];
             NDVEntities data = new NDVEntities();
 
-            User_Info user = new User_Info();
+            User_Info user = data.User_Info.Find((int)Session["UID"]);
             user.First_Name = Request["fname"];
             user.Last_Name = Request["lname"];
             user.Email = Request["email"];
@@ -321,9 +321,12 @@ namespace MapSuite_using_MVC.Controllers
         [HttpPost]
         public JsonResult townToUC(Union_Council uid)
         {
-          
+            NDVEntities data = new NDVEntities();
 
-            return Json(true, JsonRequestBehavior.AllowGet);
+            string[] Names = data.Union_Council.Where(x => x.Town_ID == uid.Town_ID).Select(x => x.UC_Name).ToArray();
+            int[] IDS = data.Union_Council.Where(x => x.Town_ID == uid.Town_ID).Select(x => x.UC_ID).ToArray();
+
+            return Json(new { name = Names, id = IDS }, JsonRequestBehavior.AllowGet);
 
         }
     }
