@@ -73,6 +73,7 @@ namespace NDV.Tests
         public override HttpSessionStateBase Session { get { return session; } }
         public override HttpServerUtilityBase Server { get { return server; } }
         public override IDictionary Items { get { return items; } }
+        public override System.Security.Principal.IPrincipal User { get; set; }
     }
 
     public class FakeSession : HttpSessionStateBase
@@ -118,6 +119,8 @@ namespace NDV.Tests
         public override string PathInfo { get { return ""; } }
         public override Uri Url { get { return new Uri("http://127.0.0.1/"); } }
         public override bool IsLocal { get { return true; } }
+        public override string RawUrl { get { return "/"; } }
+        public override void ValidateInput() { }
     }
 
     public class FakeUnvalidated : UnvalidatedRequestValuesBase
