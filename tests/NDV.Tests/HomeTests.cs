@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.Script.Serialization;
 using System.Web.Mvc;
 using MapSuite_using_MVC.Controllers;
 using MapSuite_using_MVC.Models;
@@ -16,12 +17,10 @@ namespace NDV.Tests
     {
         public HomeTests() { Db.Fresh(); }
 
-        static readonly Type Serializer = Type.GetType("System.Web.Script.Serialization.JavaScriptSerializer, System.Web.Extensions, Version=4.0.0.0, Culture=neutral, PublicKeyToken=31bf3856ad364e35");
-
         // The JSON text the site sends for a JsonResult.
         static string Json(ActionResult result)
         {
-            return (string)Serializer.GetMethod("Serialize", new[] { typeof(object) }).Invoke(Activator.CreateInstance(Serializer), new[] { ((JsonResult)result).Data });
+            return new JavaScriptSerializer().Serialize(((JsonResult)result).Data);
         }
 
         static string Post<T>(string action, params string[] form) where T : Controller, new()
