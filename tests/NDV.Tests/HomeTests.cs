@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Web.Helpers;
 using System.Web.Script.Serialization;
 using System.Web.Mvc;
 using MapSuite_using_MVC.Controllers;
@@ -56,6 +57,7 @@ namespace NDV.Tests
             var user = new NDVEntities().User_Info.Find(3);
             Assert.Equal("bilal@example.com", user.Email);
             Assert.Equal("1/2/1995", user.DOB);
+            Assert.True(Crypto.VerifyHashedPassword(user.Password, "pw1"));
         }
 
         [Fact]
@@ -81,15 +83,27 @@ namespace NDV.Tests
         public void EditProfileChangesTheLoggedInUser()
         {
             var session = Ali();
-            var result = new HomeController().With(session, Site.Form("fname", "Ali", "lname", "Butt", "email", "ali.butt@example.com", "phone", "0301",
+            var result = new HomeController().With(session, Site.RealPost(true, "fname", "Ali", "lname", "Butt", "email", "ali.butt@example.com", "phone", "0301",
                 "pswd", "new1", "cnic", "9", "job", "Farmer", "loc", "Kasur", "gender", "Male")).Invoke("EditProfile");
             Assert.IsType<RedirectToRouteResult>(result);
             var db = new NDVEntities();
             Assert.Equal(2, db.User_Info.Count());
             var user = db.User_Info.Find(1);
-            Assert.Equal(new[] { "Butt", "ali.butt@example.com", "new1", "Farmer", "Kasur" }, new[] { user.Last_Name, user.Email, user.Password, user.Job, user.Location });
+            Assert.Equal(new[] { "Butt", "ali.butt@example.com", "Farmer", "Kasur" }, new[] { user.Last_Name, user.Email, user.Job, user.Location });
+            Assert.True(Crypto.VerifyHashedPassword(user.Password, "new1"));
             Assert.Equal("Ali Butt", session["UN"]);
             Assert.Equal(1, session["UID"]);
+        }
+
+        [Fact]
+        public void EditProfileTakesOnlyAPostOfTheSitesOwnForm()
+        {
+            var form = Site.Form("fname", "Ali", "lname", "Butt", "email", "ali@example.com", "pswd", "new1");
+            var controller = new HomeController().With(Ali(), form);
+            ((FakeRequest)controller.Request).Method = "GET";
+            Assert.Throws<InvalidOperationException>(() => controller.Invoke("EditProfile"));
+            Assert.Throws<HttpAntiForgeryException>(() => new HomeController().With(Ali(), Site.RealPost(false, "lname", "Butt", "pswd", "new1")).Invoke("EditProfile"));
+            Assert.Equal("Khan", new NDVEntities().User_Info.Find(1).Last_Name);
         }
 
         [Fact]
@@ -101,6 +115,9 @@ namespace NDV.Tests
                 Assert.Equal(new[] { 1 }, ((List<Problem_Post>)view.ViewData["data"]).Select(p => p.Id));
                 Assert.Equal(new[] { 1, 2 }, ((List<Problem_Post>)view.ViewData["Alldata"]).Select(p => p.Id));
                 Assert.Equal("Ali Khan", view.ViewData["uname"]);
+                var loggedOut = new FakeSession();
+                new HomeController().With(loggedOut).Invoke("HomePage");
+                Assert.Equal("HomePage", ((RedirectToRouteResult)new HomeController().With(loggedOut).Invoke(page)).RouteValues["action"]);
             }
             var mine = (ViewResult)new HomeController().With(Ali()).Invoke("MyProblemPosts");
             Assert.Equal("The 2017 figures for Kasur look too low.", ((List<Problem_Post>)mine.ViewData["data"]).Single().Problem);
@@ -121,21 +138,23 @@ namespace NDV.Tests
         [Fact]
         public void SaveCommentStoresDateAndTime()
         {
-            Assert.Equal("true", Post<HomeController>("saveComment", "Coment_Text", "Soon", "User_ID", "1", "Post_ID", "2"));
+            Assert.Equal("true", Json(new HomeController().With(Ali(), Site.Form("Coment_Text", "Soon", "User_ID", "2", "Post_ID", "2")).Invoke("saveComment")));
             var comment = new NDVEntities().Coments.Single(c => c.Coment_ID == 2);
             Assert.Equal("Soon", comment.Coment_Text);
-            Assert.Equal(2, comment.Post_ID);
+            Assert.Equal(new int?[] { 1, 2 }, new[] { comment.User_ID, comment.Post_ID });
             Assert.Equal(DateTime.Today, comment.Date);
             Assert.InRange(comment.Time.Value, DateTime.Now.TimeOfDay.Add(TimeSpan.FromMinutes(-1)), DateTime.Now.TimeOfDay);
             Assert.Equal(new TimeSpan(12, 15, 0), new NDVEntities().Coments.Find(1).Time);
         }
 
         [Fact]
-        public void DeletePostRemovesAnExistingPost()
+        public void DeletePostRemovesAnExistingPostOfTheUser()
         {
-            Assert.Equal("true", Post<HomeController>("deletePost", "Id", "1"));
+            Func<string, string> delete = id => Json(new HomeController().With(Ali(), Site.Form("Id", id)).Invoke("deletePost"));
+            Assert.Equal("true", delete("1"));
             Assert.Null(new NDVEntities().Problem_Post.Find(1));
-            Assert.Equal("false", Post<HomeController>("deletePost", "Id", "99"));
+            Assert.Equal("false", delete("99"));
+            Assert.Equal("false", delete("2"));
             Assert.Equal(1, new NDVEntities().Problem_Post.Count());
         }
 

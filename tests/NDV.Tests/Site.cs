@@ -3,7 +3,10 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.IO;
+using System.Text;
 using System.Web;
+using System.Web.Helpers;
+using System.Web.Hosting;
 using System.Web.Mvc;
 using System.Web.Routing;
 
@@ -41,6 +44,44 @@ namespace NDV.Tests
             var form = new NameValueCollection();
             for (int i = 0; i < pairs.Length; i += 2) form.Add(pairs[i], pairs[i + 1]);
             return form;
+        }
+
+        // MVC's anti-forgery check reads HttpContext.Current: RealPost makes it a real POST of the form, with
+        // the cookie of a page the site served (AntiForgery.GetTokens) and, if asked, that page's form token.
+        public static NameValueCollection RealPost(bool withToken, params string[] pairs)
+        {
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", WebRoot + Path.DirectorySeparatorChar);
+            HttpContext.Current = new HttpContext(new PostRequest("", ""));
+            string cookie, token;
+            AntiForgery.GetTokens(null, out cookie, out token);
+            var form = Form(pairs);
+            if (withToken) form.Add(AntiForgeryConfig.CookieName, token);
+            var body = new StringBuilder();
+            foreach (string key in form) body.Append(HttpUtility.UrlEncode(key)).Append('=').Append(HttpUtility.UrlEncode(form[key])).Append('&');
+            HttpContext.Current = new HttpContext(new PostRequest(body.ToString(), AntiForgeryConfig.CookieName + "=" + cookie));
+            return form;
+        }
+
+        class PostRequest : SimpleWorkerRequest
+        {
+            readonly byte[] body;
+            readonly string cookie;
+            public PostRequest(string body, string cookie) : base("/", WebRoot, "", "", new StringWriter())
+            {
+                this.body = Encoding.UTF8.GetBytes(body);
+                this.cookie = cookie;
+            }
+            public override string GetHttpVerbName() { return "POST"; }
+            public override byte[] GetPreloadedEntityBody() { return body; }
+            public override bool IsEntireEntityBodyIsPreloaded() { return true; }
+            public override string GetKnownRequestHeader(int index)
+            {
+                if (index == HeaderContentType) return "application/x-www-form-urlencoded";
+                if (index == HeaderContentLength) return body.Length.ToString();
+                if (index == HeaderCookie) return cookie;
+                return base.GetKnownRequestHeader(index);
+            }
         }
 
         public static ActionResult Invoke(this Controller controller, string action)
@@ -112,7 +153,8 @@ namespace NDV.Tests
         public override HttpCookieCollection Cookies { get { return new HttpCookieCollection(); } }
         public override HttpFileCollectionBase Files { get { return files; } }
         public override UnvalidatedRequestValuesBase Unvalidated { get { return new FakeUnvalidated(form, empty); } }
-        public override string HttpMethod { get { return "POST"; } }
+        public string Method = "POST";
+        public override string HttpMethod { get { return Method; } }
         public override string ContentType { get { return "application/x-www-form-urlencoded"; } set { } }
         public override string ApplicationPath { get { return "/"; } }
         public override string AppRelativeCurrentExecutionFilePath { get { return "~/"; } }

@@ -1,6 +1,6 @@
 -- Sample data for a new NDV database (after schema.sql): a few places of Punjab and Sindh, two attributes
 -- with figures for 2017, the shapefile-to-NDV mapping of the sample shapefiles, and two users.
--- Sign in as ali@example.com with password ali12345.
+-- Sign in as ali@example.com with password ali12345 (passwords are kept as System.Web.Helpers.Crypto hashes).
 
 INSERT INTO "Province" ("Province_ID", "Province_Name", "Occupied_Area", "No_of_Districts") VALUES
   (1, 'Punjab', '205344', 3), (2, 'Sindh', '140914', 2), (3, 'Khyber Pakhtunkhwa', '101741', 0), (4, 'Balochistan', '347190', 0);
@@ -214,8 +214,8 @@ INSERT INTO "DbfToNDV" ("Id", "Dbf_ID", "Dbf_Loc_Name", "NDV_ID", "NDV_Loc_Name"
   (3, 11, 'Lahore', 1, 'Lahore'), (4, 12, 'Kasur', 2, 'Kasur'), (5, 13, 'Okara', 3, 'Okara'), (6, 14, 'Karachi', 4, 'Karachi');
 
 INSERT INTO "User_Info" ("User_ID", "First_Name", "Last_Name", "Email", "Password", "Gender", "Location", "CNIC_No", "Phone_No", "DOB", "Job", "Qualification", "Blocked") VALUES
-  (1, 'Ali', 'Khan', 'ali@example.com', 'ali12345', 'Male', 'Lahore', '35202-1234567-1', '0300-1234567', '12/5/1990', 'Teacher', 'Masters', 0),
-  (2, 'Sara', 'Ahmed', 'sara@example.com', 'sara12345', 'Female', 'Karachi', '42101-7654321-2', '0321-7654321', '3/9/1992', 'Engineer', 'Graduate', 0);
+  (1, 'Ali', 'Khan', 'ali@example.com', 'AEN4l3z2AgjnxPyQJjj5hvqLFmil+5zCUXly3FhnkEKdAcl09OQb47scRmqsYgy12g==', 'Male', 'Lahore', '35202-1234567-1', '0300-1234567', '12/5/1990', 'Teacher', 'Masters', 0),
+  (2, 'Sara', 'Ahmed', 'sara@example.com', 'AJrjvPCgWbwJ3M3LUL/Z2Ft7c5kOgfqiJjOQKO3bTvDKQC90MGOym/pRA5zXKQQIMA==', 'Female', 'Karachi', '42101-7654321-2', '0321-7654321', '3/9/1992', 'Engineer', 'Graduate', 0);
 INSERT INTO "Problem_Post" ("Id", "User_ID", "Problem", "Like", "Dislike", "Report", "Time") VALUES
   (1, 1, 'The 2017 figures for Kasur look too low.', 0, 0, 0, '2017-09-01 10:00:00'),
   (2, 2, 'Please add the figures for Hyderabad.', 0, 0, 0, '2017-09-02 11:30:00');

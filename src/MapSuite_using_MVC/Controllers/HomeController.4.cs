@@ -83,7 +83,7 @@ namespace MapSuite_using_MVC.Controllers
             NDVEntities ndv = new NDVEntities();
             Problem_Post po = ndv.Problem_Post.Find(pp.Id);
 
-            if (po != null && po.Id == pp.Id)
+            if (po != null && po.Id == pp.Id && po.User_ID.Equals(Session["UID"]))
             {
                 ndv.Problem_Post.Remove(po);
                 ndv.SaveChanges();
@@ -108,7 +108,7 @@ namespace MapSuite_using_MVC.Controllers
 
             Coment c = new Coment();
             c.Coment_Text = co.Coment_Text;
-            c.User_ID = co.User_ID;
+            c.User_ID = Session["UID"] as int?;
             c.Post_ID = co.Post_ID;
 
             c.Like = 0;

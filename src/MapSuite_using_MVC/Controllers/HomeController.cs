@@ -235,6 +235,7 @@ namespace MapSuite_using_MVC.Controllers
         }
         public ActionResult Index()
         {
+            if (!(Session["UID"] is int)) return RedirectToAction("HomePage");
             uid = (int)Session["UID"];
             NDVEntities context = new NDVEntities();
             List<Problem_Post> data = (from x1 in context.Problem_Post where x1.User_ID == uid select x1).ToList();
@@ -259,6 +260,7 @@ namespace MapSuite_using_MVC.Controllers
 
         public ActionResult AllProblemPosts()
         {
+            if (!(Session["UID"] is int)) return RedirectToAction("HomePage");
             uid = (int)Session["UID"];
             NDVEntities context = new NDVEntities();
             List<Problem_Post> data = (from x1 in context.Problem_Post where x1.User_ID == uid select x1).ToList();

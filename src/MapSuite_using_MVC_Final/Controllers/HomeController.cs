@@ -2,6 +2,7 @@ using System;
 using System.Linq;
 using System.Web;
 using System.Web.Mvc;
+using System.Web.Helpers;
 using System.Data.SqlClient;
 using MapSuite_using_MVC.Models;
 using System.Data.Entity;
@@ -16,6 +17,7 @@ namespace MapSuite_using_MVC.Controllers
     {
         public ActionResult MyProblemPosts()
         {
+            if (!(Session["UID"] is int)) return RedirectToAction("HomePage");
             uid = (int)Session["UID"];
             NDVEntities data = new NDVEntities();
             
@@ -42,6 +44,7 @@ namespace MapSuite_using_MVC.Controllers
             NDVEntities data = new NDVEntities();
 
             Problem_Post problem_pos = new Problem_Post();
+            if (!(Session["UID"] is int)) return RedirectToAction("HomePage");
             uid = (int)Session["UID"];
             int[] yy = data.User_Info.Where(x => (x.User_ID == uid)).Select(x => x.User_ID).ToArray();
 
@@ -85,7 +88,7 @@ namespace MapSuite_using_MVC.Controllers
             string mail = userInfo.Email;
             string word = userInfo.Password;
 
-            var y = data.User_Info.Where(z => ((z.Email.Equals(mail)) && (z.Password.Equals(word))));
+            var y = data.User_Info.Where(z => z.Email.Equals(mail)).ToList().Where(z => Crypto.VerifyHashedPassword(z.Password, word));
 
 
             foreach (var x in y)
@@ -145,7 +148,7 @@ namespace MapSuite_using_MVC.Controllers
             user.Last_Name = Request["lname"];
             user.Email = Request["email"];
             user.Phone_No = Request["phone"];
-            user.Password = Request["pswd"];
+            user.Password = Crypto.HashPassword(Request["pswd"]);
             user.CNIC_No = Request["cnic"];
 
 
@@ -167,17 +170,20 @@ namespace MapSuite_using_MVC.Controllers
 
             return RedirectToAction("Index");
         }
+        [HttpPost]
+        [ValidateAntiForgeryToken]
         public ActionResult EditProfile()
         {
             string prev_pass = Request["email"];
             NDVEntities data = new NDVEntities();
 
+            if (!(Session["UID"] is int)) return RedirectToAction("HomePage");
             User_Info user = data.User_Info.Find((int)Session["UID"]);
             user.First_Name = Request["fname"];
             user.Last_Name = Request["lname"];
             user.Email = Request["email"];
             user.Phone_No = Request["phone"];
-            user.Password = Request["pswd"];
+            user.Password = Crypto.HashPassword(Request["pswd"]);
             user.CNIC_No = Request["cnic"];
 
 
