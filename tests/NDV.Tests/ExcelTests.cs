@@ -16,19 +16,20 @@ namespace NDV.Tests
         const string Xls = "application/vnd.ms-excel";
         const string Xlsx = "application/vnd.openxmlformats-officedocument.spreadsheetml.sheet";
 
-        // A sheet of the upload format: sr, Year, Gender, Age Group and two figures.
-        static byte[] Sheet(bool xlsx, string yearHeader, object year, string gender, object figure)
+        // A sheet of the upload format: sr, Year, Gender, Age Group and two figures; a null cell stays empty.
+        static byte[] Sheet(bool xlsx, string yearHeader, params object[] cells)
         {
             IWorkbook book = xlsx ? (IWorkbook)new XSSFWorkbook() : new HSSFWorkbook();
             var sheet = book.CreateSheet("Sheet1");
             object[][] rows = {
                 new object[] { "sr", yearHeader, "Gender", "Age Group", "Urban", "Rural" },
-                new object[] { 1, year, gender, "15 - 19", figure, 7 } };
+                cells };
             for (int i = 0; i < rows.Length; i++)
             {
                 var row = sheet.CreateRow(i);
                 for (int j = 0; j < rows[i].Length; j++)
-                    if (rows[i][j] is string) row.CreateCell(j).SetCellValue((string)rows[i][j]);
+                    if (rows[i][j] == null) continue;
+                    else if (rows[i][j] is string) row.CreateCell(j).SetCellValue((string)rows[i][j]);
                     else row.CreateCell(j).SetCellValue(Convert.ToDouble(rows[i][j]));
             }
             var stream = new MemoryStream();
@@ -54,7 +55,7 @@ namespace NDV.Tests
         public void ValidSheetIsAcceptedAndKept()
         {
             bool kept;
-            var result = Upload("ndv-test-valid.xlsx", Xlsx, Sheet(true, "Year", 1998, "Male", 1200), out kept);
+            var result = Upload("ndv-test-valid.xlsx", Xlsx, Sheet(true, "Year", 1, 1998, "Male", "15 - 19", 1200, 7), out kept);
             Assert.Equal("AttachFile", result.ViewName);
             Assert.Equal("Succesfully uploaded", result.ViewData["success"]);
             Assert.True(kept);
@@ -70,9 +71,29 @@ namespace NDV.Tests
         {
             bool kept;
             var result = Upload("ndv-test-bad" + (contentType == Xls ? ".xls" : ".xlsx"), contentType,
-                Sheet(contentType == Xls, yearHeader, year, gender, figure), out kept);
+                Sheet(contentType == Xls, yearHeader, 1, year, gender, "15 - 19", figure, 7), out kept);
             Assert.Equal(message == "fail" ? "Don't use special character / , ? . ect" : "Invalid Entention olny excel file", result.ViewData[message]);
             Assert.Null(result.ViewData["success"]);
+            Assert.False(kept);
+        }
+
+        [Theory]
+        [InlineData(1, "many")]   // the last column holds a figure too
+        [InlineData(null, 7)]     // an empty cell
+        public void SheetWithAnEmptyCellOrABadLastFigureIsRefused(object sr, object last)
+        {
+            bool kept;
+            var result = Upload("ndv-test-bad.xlsx", Xlsx, Sheet(true, "Year", sr, 1998, "Male", "15 - 19", 1200, last), out kept);
+            Assert.Equal("Don't use special character / , ? . ect", result.ViewData["fail"]);
+            Assert.False(kept);
+        }
+
+        [Fact]
+        public void FileWithAnotherExtensionIsNotWritten()
+        {
+            bool kept;
+            var result = Upload("ndv-test-bad.aspx", Xls, Sheet(false, "Year", 1, 1998, "Male", "15 - 19", 1200, 7), out kept);
+            Assert.Equal("Invalid Entention olny excel file", result.ViewData["error"]);
             Assert.False(kept);
         }
     }

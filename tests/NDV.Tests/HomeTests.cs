@@ -259,6 +259,8 @@ namespace NDV.Tests
             var rows = db.New_People_Data.OrderBy(n => n.Id).ToList();
             Assert.Equal(new[] { "Rich 110", "Poor 70", "Rich 5", "Poor 6" }, rows.Select(n => n.Multi_Value_Name + " " + n.Multi_Value_Stats));
             Assert.Equal(scenerio.Scenerio_ID, rows[3].Scenerio_ID);
+            Assert.All(rows, n => Assert.Equal(3, db.Scenerios.Find(n.Scenerio_ID).Attribute_ID));
+            Assert.Throws<FormatException>(() => Post<HomeController>("PeopleData", "y", "Year,Age,Gender,Rich,Poor", "z", "2019,15 - 19,Male,many,6", "name", "Wealth", "loc", "1"));
         }
 
         [Fact]
@@ -273,6 +275,11 @@ namespace NDV.Tests
             Assert.Equal(new[] { 2016, 2017 }, years.Values.Select(y => y.Value).OrderBy(y => y));
             Assert.Equal(new[] { "2016 Roads 12", "2016 Schools 3", "2017 Roads 14", "2017 Schools 5", "2017 Roads 15", "2017 Schools 6" },
                 db.New_Place_Data.OrderBy(n => n.Id).ToList().Select(n => years[n.Scenerio_ID.Value] + " " + n.Multi_Value_Name + " " + n.Multi_Value_Stats));
+
+            // another new attribute in a year that Facilities has: a scenerio of its own
+            Post<HomeController>("PlaceData", "y", "Year,Wells", "z", "2017,7", "name", "Water", "loc", "1");
+            db = new NDVEntities();
+            Assert.Equal(4, db.Scenerios.Find(db.New_Place_Data.Single(n => n.Multi_Value_Name == "Wells").Scenerio_ID).Attribute_ID);
         }
 
         [Fact]

@@ -48,7 +48,7 @@ namespace MapSuite_using_MVC.Controllers
             catch
             {
                 attr = null;
-                Attribute_Ids = 8;
+                throw;
             }
             Sub_Attribute sub_att = new Sub_Attribute();
             if (!flag)
@@ -77,7 +77,7 @@ namespace MapSuite_using_MVC.Controllers
                 try
                 {
                     Scenerio sc1 = new Scenerio();
-                    foreach(var j in db.Scenerios.Where(sel => sel.Year == scn1.Year && sel.Location_ID == scn1.Location_ID && sel.Age == scn1.Age && sel.Gender == scn1.Gender))
+                    foreach(var j in db.Scenerios.Where(sel => sel.Year == scn1.Year && sel.Location_ID == scn1.Location_ID && sel.Age == scn1.Age && sel.Gender == scn1.Gender && sel.Attribute_ID == scn1.Attribute_ID))
                     {
                         sc1 = j;
                     }
@@ -99,7 +99,7 @@ namespace MapSuite_using_MVC.Controllers
                     try
                     {
                     Scenerio sc2 = null;
-                    foreach (var j in db.Scenerios.Where(sel => sel.Year == scn1.Year && sel.Location_ID == scn1.Location_ID && sel.Age == scn1.Age && sel.Gender == scn1.Gender))
+                    foreach (var j in db.Scenerios.Where(sel => sel.Year == scn1.Year && sel.Location_ID == scn1.Location_ID && sel.Age == scn1.Age && sel.Gender == scn1.Gender && sel.Attribute_ID == scn1.Attribute_ID))
                     {
                         sc2 = j;
                     }
@@ -109,7 +109,7 @@ namespace MapSuite_using_MVC.Controllers
                     }
                     catch
                     {
-                        sc = null;
+                        throw;
                     }
                         
                 }
@@ -144,6 +144,7 @@ namespace MapSuite_using_MVC.Controllers
                 }
                 catch
                 {
+                    throw;
                 }
             }
             return Json(variable);

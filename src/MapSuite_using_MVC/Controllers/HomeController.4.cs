@@ -232,7 +232,7 @@ namespace MapSuite_using_MVC.Controllers
             {
 
                 att = null;
-                Attr_id = 8;
+                throw;
 
             }
            
@@ -275,7 +275,7 @@ namespace MapSuite_using_MVC.Controllers
                 try
                 {
                     ab = (from sel in ndv.Scenerios
-                               where (sel.Year == sc.Year && sel.Location_ID == sc.Location_ID && sel.Age == "A" && sel.Gender == "B") 
+                               where (sel.Year == sc.Year && sel.Location_ID == sc.Location_ID && sel.Age == "A" && sel.Gender == "B" && sel.Attribute_ID == sc.Attribute_ID) 
                     
                           select sel).First<MapSuite_using_MVC.Models.Scenerio>();
                     attr_ID = ab.Scenerio_ID;
@@ -301,7 +301,7 @@ namespace MapSuite_using_MVC.Controllers
                     {
 
                         ab = (from sel in ndv.Scenerios
-                              where (sel.Year == sc.Year && sel.Location_ID == sc.Location_ID && sel.Age == "A" && sel.Gender == "B")
+                              where (sel.Year == sc.Year && sel.Location_ID == sc.Location_ID && sel.Age == "A" && sel.Gender == "B" && sel.Attribute_ID == sc.Attribute_ID)
 
                               select sel).First<MapSuite_using_MVC.Models.Scenerio>();
                         attr_ID = ab.Scenerio_ID;
@@ -310,7 +310,7 @@ namespace MapSuite_using_MVC.Controllers
                     catch
                     {
 
-                        ab = null;
+                        throw;
                     }
 
 
@@ -380,7 +380,7 @@ namespace MapSuite_using_MVC.Controllers
                         catch
                         {
 
-                            
+                            throw;
                         }
 
                     }

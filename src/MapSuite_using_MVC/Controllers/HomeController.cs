@@ -69,15 +69,15 @@ namespace MapSuite_using_MVC.Controllers
                 }
                 else
                 {
-                    if(int.TryParse(valueArray[i,1].ToString(),out checksr) && int.TryParse(valueArray[i, 2].ToString(), out checksr))
+                    if(int.TryParse(Convert.ToString(valueArray[i,1]),out checksr) && int.TryParse(Convert.ToString(valueArray[i, 2]), out checksr))
                     {
                         if (int.Parse(valueArray[i, 2].ToString()) >= 1947 && int.Parse(valueArray[i, 2].ToString()) <= DateTime.Now.Year)
                         {
-                            if(male == valueArray[i, 3].ToString().ToLower() || female== valueArray[i, 3].ToString().ToLower())
+                            if(male == Convert.ToString(valueArray[i, 3]).ToLower() || female== Convert.ToString(valueArray[i, 3]).ToLower())
                             {
-                                for (int j = 5; j < xlWorksheet.UsedRange.Columns.Count; j++)
+                                for (int j = 5; j <= xlWorksheet.UsedRange.Columns.Count; j++)
                                 {
-                                    if(!int.TryParse(valueArray[i,j].ToString(),out checksr))
+                                    if(!int.TryParse(Convert.ToString(valueArray[i,j]),out checksr))
                                     {
                                         xlWorkbook.Close(Missing.Value, Missing.Value, Missing.Value);
                                         return false;
@@ -121,7 +121,7 @@ namespace MapSuite_using_MVC.Controllers
         public ActionResult process(HttpPostedFileBase photo)
         {
           
-            bool validExtention = isValidExtention(photo.ContentType);
+            bool validExtention = isValidExtention(photo.ContentType) && new[] { ".xls", ".xlsx" }.Contains(Path.GetExtension(photo.FileName).ToLower());
             if (validExtention == true)
             {
                 ViewBag.extention = photo.ContentType;
