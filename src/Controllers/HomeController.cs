@@ -16,7 +16,7 @@ namespace MapSuite_using_MVC.Controllers
             NDVEntities obj = new NDVEntities();
             List<int> loc_List = obj.Locations.Where(yy => yy.Province_ID == hlp.Prov_ID && yy.District_ID == hlp.Dist_ID).Select(yy => yy.Location_ID).ToList();
             Attribute attr = obj.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
-            obj.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr);
+            obj.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr && y.Attribute_ID == attr.Attribute_ID);
             string[] tttt = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
             var squb = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID == hlp.SubAttr).Select(x => x.SubAttr_Name);
             List<Array> listOfMarkerValue_M = new List<Array>();
@@ -30,7 +30,7 @@ namespace MapSuite_using_MVC.Controllers
                 for (int hi = 0; hi < listL_M.Count; hi++)
                 {
                     var element1 = listL_M.ElementAt(hi);
-                    var element2 = listL_F.ElementAt(hi);
+                    var element2 = listL_F.ElementAtOrDefault(hi);
                     long?[] marker_val_M = obj.Multi_Value.Where(x => x.Scenerio_ID == element1).Select(x => x.M_Attr_Value).ToArray();
                     long?[] marker_val_F = obj.Multi_Value.Where(x => x.Scenerio_ID == element2).Select(x => x.M_Attr_Value).ToArray();
                     listOfMarkerValue_M.Add(marker_val_M);
@@ -50,15 +50,15 @@ namespace MapSuite_using_MVC.Controllers
 
                 for (int s = 0; s < element_M.Length; s++)
                 {
-                    marker_valsFinal_M.Add((long)element_M.GetValue(s));
-                    marker_valsFinal_F.Add((long)element_F.GetValue(s));
+                    marker_valsFinal_M.Add(Convert.ToInt64(element_M.GetValue(s)));
+                    marker_valsFinal_F.Add(s < element_F.Length ? Convert.ToInt64(element_F.GetValue(s)) : 0);
                 }
             }
 
             long han_M = 0;
             long han_F = 0;
 
-            for (int hM = hlp.SubAttr - 1; hM < marker_valsFinal_M.Count; hM = hM + tttt.Length)
+            for (int hM = obj.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < hlp.SubAttr); hM < marker_valsFinal_M.Count; hM = hM + tttt.Length)
             {
                 han_M = han_M + marker_valsFinal_M.ElementAt(hM);
                 han_F = han_F + marker_valsFinal_F.ElementAt(hM);

@@ -19,7 +19,7 @@ namespace MapSuite_using_MVC.Controllers
             var Location_ids = NDV.Locations.Where(yy => yy.Province_ID == hlp.Prov_ID && yy.District_ID == hlp.Dist_ID).Select(yy => yy.Location_ID).ToList();
             var attr = (NDV.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name));
             //u : For Getting ArrayList of SubAttribtues ! 
-            NDV.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr);
+            NDV.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr && y.Attribute_ID == attr.Attribute_ID);
             var SubAttr_Names = NDV.Sub_Attribute.Where(x => (x.Attribute_ID == attr.Attribute_ID)).Select(x => x.SubAttr_Name).ToArray();
             var SubAttr_Name = NDV.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID == hlp.SubAttr).Select(x => x.SubAttr_Name);
 
@@ -43,11 +43,11 @@ namespace MapSuite_using_MVC.Controllers
                 Array arr = list.ElementAt(i);
                 for (int j = 0; j < arr.Length; j++)
                 {
-                    multi_values.Add((Int64)arr.GetValue(j));
+                    multi_values.Add(Convert.ToInt64(arr.GetValue(j)));
                 }
             }
 
-            for (int i = (hlp.SubAttr - 1); i < multi_values.Count; i = i + SubAttr_Names.Length)
+            for (int i = NDV.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < hlp.SubAttr); i < multi_values.Count; i = i + SubAttr_Names.Length)
             {
                 Male_Sum += (multi_values.ElementAt(i));
             }

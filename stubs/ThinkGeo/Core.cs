@@ -37,6 +37,8 @@ namespace ThinkGeo.MapSuite.Core
             items.Add(item);
         }
 
+        public bool Contains(string key) { return keys.Contains(key); }
+
         public bool Remove(string key)
         {
             int i = keys.IndexOf(key);

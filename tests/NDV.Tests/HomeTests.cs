@@ -37,6 +37,11 @@ namespace NDV.Tests
         }
 
         const string Lahore = "Prov_ID=1&Dist_ID=1&Teh_ID=1";
+        const string EducationNames = "[\"Primary\",\"Middle\",\"Matric\",\"Graduate\"]";
+
+        // Lahore City's Education figures per year: 2007 (males 15 - 19), 2008 (20 - 24), 2009 none; all, then Middle's.
+        const string LahoreCityByYear = "[[\"2007\",\"2008\",\"2009\"]," + EducationNames + ",[1100,1200,1300,1400]," + EducationNames + ",[1110,1210,1310,1410],[],[]]";
+        const string LahoreCityMiddleByYear = "[[\"2007\",\"2008\",\"2009\"],[\"15 - 19\"],[1200],[\"20 - 24\"],[1210],[],[]]";
 
         static string Figures<T>(string action, string place, string attribute, int sub = 0) where T : Controller, new()
         {
@@ -210,13 +215,41 @@ namespace NDV.Tests
         }
 
         [Fact]
+        public void SubAttributeFiguresTakeTheColumnOfTheSubAttributeInItsAttribute()
+        {
+            // Christian (id 6) is Religion's second sub-attribute
+            Assert.Equal("[[\"Christian\"],10410,10412]", Figures<HomeController>("OnlyProvinceWithSub_Attribute", "Prov_ID=2", "Religion", 6));
+            Assert.Equal("[[\"Christian\"],6820,6824]", Figures<HomeController>("OnlyProvinceAndDistrictWithSub_Attribute", Lahore, "Religion", 6));
+            Assert.Equal("[[\"Christian\"],2410,2412]", Figures<HomeController>("ProvinceDistrictTehsilWithSub_Attribute", Lahore, "Religion", 6));
+            Assert.Equal("[[\"Christian\"],10410]", Figures<Map1Controller>("OnlyProvinceWithSub_Attribute", "Prov_ID=2", "Religion", 6));
+            Assert.Equal("[[\"Christian\"],6820]", Figures<Map1Controller>("OnlyProvinceAndDistrictWithSub_Attribute", Lahore, "Religion", 6));
+            Assert.Equal("[[\"Christian\"],2410]", Figures<Map1Controller>("ProvinceDistrictTehsilWithSub_Attribute", Lahore, "Religion", 6));
+            // a sub-attribute of another attribute (and so of an attribute without sub-attributes) has no figures
+            Assert.Throws<InvalidOperationException>(() => Figures<HomeController>("OnlyProvinceAndDistrictWithSub_Attribute", Lahore, "Education", 6));
+            Assert.Throws<InvalidOperationException>(() => Figures<Map1Controller>("OnlyProvinceAndDistrictWithSub_Attribute", Lahore, "Education", 6));
+        }
+
+        [Fact]
+        public void MissingFemaleFiguresAndEmptyFiguresCountAsNone()
+        {
+            // Lahore City, Education: no female 20 - 24 scenerio, no female Graduate figure of 15 - 19, an empty male Middle figure of 15 - 19
+            new NDVEntities().Database.ExecuteSqlCommand("DELETE FROM \"Scenerio\" WHERE \"Scenerio_ID\" = 4; DELETE FROM \"Multi_Value\" WHERE \"Scenerio_ID\" = 4 OR \"ID\" = 12;" +
+                " UPDATE \"Multi_Value\" SET \"M_Attr_Value\" = NULL WHERE \"ID\" = 2");
+            Assert.Equal("[[\"Graduate\"],2810,0]", Figures<HomeController>("ProvinceDistrictTehsilWithSub_Attribute", Lahore, "Education", 4));
+            Assert.Equal("[[\"Graduate\"],7620,4812]", Figures<HomeController>("OnlyProvinceAndDistrictWithSub_Attribute", Lahore, "Education", 4));
+            Assert.Equal("[[\"Graduate\"],23240,20436]", Figures<HomeController>("OnlyProvinceWithSub_Attribute", "Prov_ID=1", "Education", 4));
+            Assert.Equal("[[\"Middle\"],1210,1201]", Figures<HomeController>("ProvinceDistrictTehsilWithSub_Attribute", Lahore, "Education", 2));
+            Assert.Equal("[" + EducationNames + ",[2210,1210,2610,2810]]", Figures<HomeController>("ProvinceDistrictTehsilWithAttribute", Lahore, "Education"));
+            Assert.Equal("[[\"Middle\"],5620]", Figures<Map1Controller>("OnlyProvinceAndDistrictWithSub_Attribute", Lahore, "Education", 2));
+            Assert.Contains(EducationNames + ",[6420,5620,", Figures<Map1Controller>("OnlyProvinceAndDistrictWithAttribute", "Prov_ID=1&Dist_ID=11", "Education"));
+        }
+
+        [Fact]
         public void ChangeAttributeShowsTheTehsilPlacesFigures()
         {
-            const string row = "[\"Primary\",\"Middle\",\"Matric\",\"Graduate\"],[1100,1200,1300,1400]";
-            Assert.Equal("[[\"2007\",\"2008\",\"2009\"]," + row + "," + row + "," + row + "]", Figures<HomeController>("changeAttribute", Lahore, "Education"));
-            const string ages = "[\"15 - 19\",\"20 - 24\"],[1200,1210]";
-            Assert.Equal("[[\"2007\",\"2008\",\"2009\"]," + ages + "," + ages + "," + ages + "]", Figures<HomeController>("changeSubAttribute", Lahore, "Education", 2));
-            Assert.StartsWith("[[\"Primary\",\"Middle\",\"Matric\",\"Graduate\"],[2210,", Figures<HomeController>("UserRelatedData", Lahore, "Education"));
+            Assert.Equal(LahoreCityByYear, Figures<HomeController>("changeAttribute", Lahore, "Education"));
+            Assert.Equal(LahoreCityMiddleByYear, Figures<HomeController>("changeSubAttribute", Lahore, "Education", 2));
+            Assert.Equal("[" + EducationNames + ",[2210,2410,2610,2810]]", Figures<HomeController>("UserRelatedData", Lahore, "Education"));
         }
 
         [Fact]
@@ -232,8 +265,8 @@ namespace NDV.Tests
             // shapefile ids: provinces 1 Punjab, 2 Sindh; districts 11 Lahore, 13 Okara, 14 Karachi
             Assert.Equal("[[\"Primary\",\"Middle\",\"Matric\",\"Graduate\"],[10210,10410,10610,10810]]", Figures<Map1Controller>("OnlyProvinceWithAttribute", "Prov_ID=2", "Education"));
             Assert.Equal("[[\"2007\",\"2008\",\"2009\"],[\"Muslim\",\"Christian\",\"Hindu\"],[8210,8410,8610]]", Figures<Map1Controller>("OnlyProvinceAndDistrictWithAttribute", "Prov_ID=1&Dist_ID=13", "Religion"));
-            Assert.Contains("[\"Primary\",\"Middle\",\"Matric\",\"Graduate\"],[1100,1200,1300,1400]", Figures<Map1Controller>("changeAttribute", "Prov_ID=1&Dist_ID=11", "Education"));
-            Assert.Contains("[\"15 - 19\",\"20 - 24\"],[1200,1210]", Figures<Map1Controller>("changeSubAttribute2", "Prov_ID=1&Dist_ID=11", "Education", 2));
+            Assert.Equal(LahoreCityByYear, Figures<Map1Controller>("changeAttribute", "Prov_ID=1&Dist_ID=11", "Education"));
+            Assert.Equal(LahoreCityMiddleByYear, Figures<Map1Controller>("changeSubAttribute2", "Prov_ID=1&Dist_ID=11", "Education", 2));
         }
 
         [Fact]
@@ -250,7 +283,7 @@ namespace NDV.Tests
         public void PeopleDataStoresANewAttributeAndItsValues()
         {
             Assert.IsType<ViewResult>(new HomeController().With().Invoke("ManualDataEntry"));
-            Post<HomeController>("PeopleData", "y", "Year,Age,Gender,Rich,Poor", "z", "2017,15 - 19,Female,110,70,2018,20 - 24,Male,5,6", "name", "Wealth", "loc", "1");
+            Post<HomeController>("PeopleData", "y", "Year,Age,Gender,Rich,Poor", "z", "2007,15 - 19,Female,110,70,2018,20 - 24,Male,5,6", "name", "Wealth", "loc", "1");
             var db = new NDVEntities();
             Assert.Equal(1, db.Attributes.Single(a => a.Attribute_Name == "Wealth").Flag);
             Assert.Equal(new[] { "Rich", "Poor" }, db.Sub_Attribute.Where(s => s.Attribute_ID == 3).Select(s => s.SubAttr_Name));

@@ -169,6 +169,7 @@ namespace NDV.Tests
         {
             var session = new FakeSession();
             var map = MapTests.Map1(session);
+            Assert.Equal("61,24,77,37|0", MapTests.Act(new Map1Controller(), session, "FindFeature2", "Map1", "NAME_1"));   // no data layer yet
             MapTests.Act(new MapController(), session, "showDataOnMap", "Map1", "Provinces", "Education", "1", "Primary");
             var overlay = MapTests.Overlay(map, "StaticOverlay2");
             var layer = (ShapeFileFeatureLayer)overlay.Layers.Single();
@@ -201,6 +202,11 @@ namespace NDV.Tests
             var map = MapTests.Map1(session);
             MapTests.Act(new MapController(), session, "showDataOnMap", "Map1", "Provinces", "Education", "1", "Primary");
             var layer = (FeatureLayer)MapTests.Overlay(map, "StaticOverlay2").Layers["CapitalLayer"];
+            Assert.Equal(new[] { "Sindh " + Colour("Black") }, Items(layer, layer.ZoomLevelSet.ZoomLevel04));
+
+            new MapSuite_using_MVC.Models.NDVEntities().Database.ExecuteSqlCommand("UPDATE \"Multi_Value\" SET \"M_Attr_Value\" = 0");
+            MapTests.Act(new MapController(), session, "showDataOnMap", "Map1", "Provinces", "Education", "1", "Primary");
+            layer = (FeatureLayer)MapTests.Overlay(map, "StaticOverlay2").Layers["CapitalLayer"];
             Assert.Equal(new[] { "Sindh " + Colour("Black") }, Items(layer, layer.ZoomLevelSet.ZoomLevel04));
         }
 

@@ -375,7 +375,7 @@ namespace MapSuite_using_MVC.Controllers
                 backgroundLayer.Layers.Remove("PakLayer");
 
                 strSQL = "select * from PAK_adm1";
-                var SrcProv = new ShapeFileFeatureSource(Server.MapPath("~/ShapeFiles2/PAK_adm1.shp"),ShapeFileReadWriteMode.ReadWrite);
+                var SrcProv = new ShapeFileFeatureSource(Server.MapPath("~/ShapeFiles2/PAK_adm1.shp"),ShapeFileReadWriteMode.ReadOnly);
                 
                 SrcProv.Open();
                 results = SrcProv.ExecuteQuery(strSQL);
@@ -420,7 +420,7 @@ namespace MapSuite_using_MVC.Controllers
                     {
                         if (loc[i2] == Location)
                         {
-                            percentage = ((val[i2] * 100) / val.Sum());
+                            percentage = val.Sum() == 0 ? 0 : ((val[i2] * 100) / val.Sum());
                             if (percentage >= 1 && percentage <= 10)
                             {
                                 valueStyle.ValueItems.Add(new ValueItem(location[i], new AreaStyle(new GeoSolidBrush(GeoColor.StandardColors.Red))));
@@ -538,7 +538,7 @@ namespace MapSuite_using_MVC.Controllers
                     {
                         if (loc[i2] == Location)
                         {
-                            percentage = ((val[i2] * 100) / val.Sum());
+                            percentage = val.Sum() == 0 ? 0 : ((val[i2] * 100) / val.Sum());
                             if (percentage >= 1 && percentage <= 10)
                             {
                                 valueStyle.ValueItems.Add(new ValueItem(location[i], new AreaStyle(new GeoSolidBrush(GeoColor.StandardColors.Red))));
@@ -736,7 +736,7 @@ namespace MapSuite_using_MVC.Controllers
                 DataTable results = null;
 
                 strSQL = "select * from PAK_adm1";
-                var SrcProv = new ShapeFileFeatureSource(Server.MapPath("~/ShapeFiles/PAK_adm1.shp"), ShapeFileReadWriteMode.ReadWrite);
+                var SrcProv = new ShapeFileFeatureSource(Server.MapPath("~/ShapeFiles/PAK_adm1.shp"), ShapeFileReadWriteMode.ReadOnly);
                 SrcProv.Open();
                 results = SrcProv.ExecuteQuery(strSQL);
                 SrcProv.Close();
@@ -779,7 +779,7 @@ namespace MapSuite_using_MVC.Controllers
                     {
                         if (loc[i2] == Location)
                         {
-                            percentage = ((val[i2] * 100) /(val.Sum()));
+                            percentage = val.Sum() == 0 ? 0 : ((val[i2] * 100) /(val.Sum()));
                             if (percentage >= 1 && percentage <= 10)
                             {
                                 valueStyle.ValueItems.Add(new ValueItem(location[i], new AreaStyle(new GeoSolidBrush(GeoColor.StandardColors.Red))));
@@ -967,7 +967,7 @@ namespace MapSuite_using_MVC.Controllers
                 var alpha = temp.ElementAt(i);
                 for (int j = 0; j < alpha.Length; j++)
                 {
-                    Val_data.Add((Int64)alpha.GetValue(j));
+                    Val_data.Add(Convert.ToInt64(alpha.GetValue(j)));
                 }
             }
 
@@ -1029,7 +1029,7 @@ namespace MapSuite_using_MVC.Controllers
                         var alpha = temp.ElementAt(i);
                         for (int j = 0; j < alpha.Length; j++)
                         {
-                            Val_data.Add((Int64)alpha.GetValue(j));
+                            Val_data.Add(Convert.ToInt64(alpha.GetValue(j)));
                         }
                     }
 
@@ -1072,8 +1072,8 @@ namespace MapSuite_using_MVC.Controllers
             var prov = db.Provinces.First(x => x.Province_Name == province);
             var Location_Ids = db.Locations.Where(yy => yy.Province_ID == prov.Province_ID).Select(yy => yy.Location_ID).ToList();
             var attr = db.Attributes.First(y => y.Attribute_Name == att);
-            //Checking the Sub_Attribute exists
-            db.Sub_Attribute.First(y => y.SubAttr_ID == sub_att);
+            //Checking the Sub_Attribute exists for the attribute
+            db.Sub_Attribute.First(y => y.SubAttr_ID == sub_att && y.Attribute_ID == attr.Attribute_ID);
             
 
 
@@ -1101,11 +1101,11 @@ namespace MapSuite_using_MVC.Controllers
                 var alpha = temp.ElementAt(i);
                 for (int j = 0; j < alpha.Length; j++)
                 {
-                    Val_data.Add((Int64)alpha.GetValue(j));
+                    Val_data.Add(Convert.ToInt64(alpha.GetValue(j)));
                 }
             }
 
-            for (int i = sub_att-1; i < Val_data.Count; i = i + sub_atr.Length)
+            for (int i = db.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < sub_att); i < Val_data.Count; i = i + sub_atr.Length)
             {
                 per_val = per_val + Val_data.ElementAt(i);
             }
@@ -1169,7 +1169,7 @@ namespace MapSuite_using_MVC.Controllers
                         var alpha = temp.ElementAt(i);
                         for (int j = 0; j < alpha.Length; j++)
                         {
-                            Val_data.Add((Int64)alpha.GetValue(j));
+                            Val_data.Add(Convert.ToInt64(alpha.GetValue(j)));
                         }
                     }
                     var Val = new List<long>();

@@ -1,5 +1,6 @@
 -- Sample data for a new NDV database (after schema.sql): a few places of Punjab and Sindh, two attributes
--- with figures for 2017, the shapefile-to-NDV mapping of the sample shapefiles, and two users.
+-- with figures for 2017 (Lahore City's for 2007 and 2008), the shapefile-to-NDV mapping of the sample
+-- shapefiles, and two users.
 -- Sign in as ali@example.com with password ali12345 (passwords are kept as System.Web.Helpers.Crypto hashes).
 
 INSERT INTO "Province" ("Province_ID", "Province_Name", "Occupied_Area", "No_of_Districts") VALUES
@@ -25,14 +26,14 @@ INSERT INTO "Sub_Attribute" ("SubAttr_ID", "SubAttr_Name", "Attribute_ID") VALUE
 -- sub-attribute of the scenerio's attribute, in sub-attribute order; figure = 1000*place + 100*sub + 10*age + sex
 -- (sub 1.., age 0 = 15 - 19, 1 = 20 - 24; sex 0 male, 1 female).
 INSERT INTO "Scenerio" ("Scenerio_ID", "Location_ID", "Age", "Gender", "Year", "Attribute_ID") VALUES
-  (1, 1, '15 - 19', 'Male', 2017, 1),
-  (2, 1, '20 - 24', 'Male', 2017, 1),
-  (3, 1, '15 - 19', 'Female', 2017, 1),
-  (4, 1, '20 - 24', 'Female', 2017, 1),
-  (5, 1, '15 - 19', 'Male', 2017, 2),
-  (6, 1, '20 - 24', 'Male', 2017, 2),
-  (7, 1, '15 - 19', 'Female', 2017, 2),
-  (8, 1, '20 - 24', 'Female', 2017, 2),
+  (1, 1, '15 - 19', 'Male', 2007, 1),
+  (2, 1, '20 - 24', 'Male', 2008, 1),
+  (3, 1, '15 - 19', 'Female', 2007, 1),
+  (4, 1, '20 - 24', 'Female', 2008, 1),
+  (5, 1, '15 - 19', 'Male', 2007, 2),
+  (6, 1, '20 - 24', 'Male', 2008, 2),
+  (7, 1, '15 - 19', 'Female', 2007, 2),
+  (8, 1, '20 - 24', 'Female', 2008, 2),
   (9, 2, '15 - 19', 'Male', 2017, 1),
   (10, 2, '20 - 24', 'Male', 2017, 1),
   (11, 2, '15 - 19', 'Female', 2017, 1),

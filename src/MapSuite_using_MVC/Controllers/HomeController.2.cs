@@ -41,7 +41,7 @@ namespace MapSuite_using_MVC.Controllers
               Array arr_Q = output.ElementAt(k);
               for (int m = 0; m < arr_Q.Length; m++)
               {
-                  Male_num.Add((Int64)arr_Q.GetValue(m));
+                  Male_num.Add(Convert.ToInt64(arr_Q.GetValue(m)));
               }
           }
 

@@ -18,7 +18,7 @@ namespace MapSuite_using_MVC.Controllers
             NDVEntities ent = new NDVEntities();
             List<int> list = ent.Locations.Where(yy => yy.Province_ID == hlp.Prov_ID && yy.District_ID == hlp.Dist_ID && yy.Tehsil_ID == hlp.Teh_ID).Select(yy => yy.Location_ID).ToList();
             var attr = ent.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
-            var subattr = ent.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr);
+            var subattr = ent.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr && y.Attribute_ID == attr.Attribute_ID);
             var colNames = ent.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
             var subAttrQuery1 = ent.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID == hlp.SubAttr).Select(x => x.SubAttr_Name);
             List<Array> list1 = new List<Array>();
@@ -31,7 +31,7 @@ namespace MapSuite_using_MVC.Controllers
                 for(int index =0; index < result1.Count; index++)
                 {
                     int element1 = result1.ElementAt(index);
-                    int element2 = result2.ElementAt(index);
+                    int element2 = result2.ElementAtOrDefault(index);
                     Array result3 = ent.Multi_Value.Where(x => x.Scenerio_ID == element1).Select(x => x.M_Attr_Value).ToArray();
                     Array result4 = ent.Multi_Value.Where(x => x.Scenerio_ID == element2).Select(x => x.M_Attr_Value).ToArray();
                     list1.Add(result3);
@@ -48,11 +48,11 @@ namespace MapSuite_using_MVC.Controllers
                 for (int j = 0; j < element1.Length; j++)
                 {
                     combinedresult1.Add(Convert.ToInt64(element1.GetValue(j)));
-                    combinedresult2.Add(Convert.ToInt64(element2.GetValue(j)));
+                    combinedresult2.Add(j < element2.Length ? Convert.ToInt64(element2.GetValue(j)) : 0);
                 }
             }
             long sum1 = 0; long sum2 = 0;
-            int counter = hlp.SubAttr-1;
+            int counter = ent.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < hlp.SubAttr);
             while (counter < combinedresult1.Count)
             {
                 sum1 += combinedresult1.ElementAt(counter);

@@ -53,7 +53,7 @@ namespace MapSuite_using_MVC.Controllers
                 for (int k = 0; k < myArray.Length; k++)
                 {
                    
-                    aggregated_values_list.Add((long)myArray.GetValue(k));
+                    aggregated_values_list.Add(Convert.ToInt64(myArray.GetValue(k)));
                 }
                 
                 
@@ -62,8 +62,8 @@ namespace MapSuite_using_MVC.Controllers
             List<long> dataPassing = new List<long>();
             for (int i = 0; i < sub_Attributes_list.Length; i++)
             {
-
-                for (int j = i; j< aggregated_values_list.Count; j = j + 4)
+                sum2 = 0;
+                for (int j = i; j< aggregated_values_list.Count; j = j + sub_Attributes_list.Length)
                 {
                     sum2 += aggregated_values_list.ElementAt(j);
                     

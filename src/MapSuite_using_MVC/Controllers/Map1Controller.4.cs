@@ -35,7 +35,7 @@ namespace MapSuite_using_MVC.Controllers
                 var k = multivalues.ElementAt(i);
                 for (int j = 0; j < k.Length; j++)
                 {
-                    values.Add((long)k.GetValue(j));
+                    values.Add(Convert.ToInt64(k.GetValue(j)));
                 }
             }
             List<long> values_toApp = new List<long>();

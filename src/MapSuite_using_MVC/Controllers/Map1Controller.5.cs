@@ -31,7 +31,7 @@ namespace MapSuite_using_MVC.Controllers
                 System.Array current = System.Linq.Enumerable.ElementAt<System.Array>(ids, i3);
                 for (int j3 = 0; (j3 < current.Length); j3 = (j3 + 1))
                 {
-                    allValues.Add(((long)(current.GetValue(j3))));
+                    allValues.Add(System.Convert.ToInt64(current.GetValue(j3)));
                 }
             }
             System.Collections.Generic.List<long> def = new System.Collections.Generic.List<long>();

@@ -18,7 +18,7 @@ namespace MapSuite_using_MVC.Controllers
                 NDVEntities db = new NDVEntities();
                 var locationIds = db.Locations.Where(yy => yy.Province_ID == hlp.Prov_ID).Select(yy => yy.Location_ID).ToList();
                 var attr = db.Attributes.First(y => y.Attribute_Name== hlp.Attr_Name);
-                db.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr);
+                db.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr && y.Attribute_ID == attr.Attribute_ID);
                 var subA = db.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
                 var subA1 = db.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID==hlp.SubAttr).Select(x => x.SubAttr_Name);
                 Int64 sum = 0;
@@ -40,11 +40,11 @@ namespace MapSuite_using_MVC.Controllers
                     Array arr1 = arr.ElementAt(j);
                     for (int k = 0; k < arr1.Length; k++)
                     {
-                        list.Add((Int64)arr1.GetValue(k));
+                        list.Add(Convert.ToInt64(arr1.GetValue(k)));
 
                     }
                 }
-                for (int i = hlp.SubAttr - 1; i < list.Count; i = i + subA.Length)
+                for (int i = db.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < hlp.SubAttr); i < list.Count; i = i + subA.Length)
                 {
                     sum = sum + list.ElementAt(i);
                 }

@@ -32,7 +32,7 @@ namespace MapSuite_using_MVC.Controllers
 
             var attr = dbEntities.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
 
-            dbEntities.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr);
+            dbEntities.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr && y.Attribute_ID == attr.Attribute_ID);
 
             subattributeNames = dbEntities.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
 
@@ -70,10 +70,10 @@ namespace MapSuite_using_MVC.Controllers
                 Array aa = av5.ElementAt(i);
                 for (int j = 0; j < aa.Length; j++)
                 {
-                    innerval.Add((long)aa.GetValue(j));
+                    innerval.Add(Convert.ToInt64(aa.GetValue(j)));
                 }
             }
-            for (int z = hlp.SubAttr - 1; z < innerval.Count; z = z + subattributeNames.Length)
+            for (int z = dbEntities.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < hlp.SubAttr); z < innerval.Count; z = z + subattributeNames.Length)
             {
                 availablecount = availablecount + innerval.ElementAt(z);
             }

@@ -250,40 +250,60 @@ namespace MapSuite_using_MVC.Controllers
             {
                 //Get the selected layers
                 LayerOverlay tileOverlay = (LayerOverlay)map.CustomOverlays["StaticOverlay2"];
-                ShapeFileFeatureLayer counties = (ShapeFileFeatureLayer)tileOverlay.Layers["CapitalLayer"];
+                ShapeFileFeatureLayer counties = tileOverlay.Layers.Contains("CapitalLayer") ? (ShapeFileFeatureLayer)tileOverlay.Layers["CapitalLayer"] : null;
                 RectangleShape boundingBox = map.CurrentExtent;
-                map.CurrentExtent = ExtentHelper.GetDrawingExtent(counties.GetBoundingBox(), map.WidthInPixels, map.HeightInPixels);
-                boundingBox = counties.GetBoundingBox();
+                if (counties != null)
+                {
+                    counties.Open();
+                    map.CurrentExtent = ExtentHelper.GetDrawingExtent(counties.GetBoundingBox(), map.WidthInPixels, map.HeightInPixels);
+                    boundingBox = counties.GetBoundingBox();
+                    counties.Close();
+                }
                 boundingValue = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", boundingBox.LowerLeftPoint.X, boundingBox.LowerLeftPoint.Y, boundingBox.UpperRightPoint.X, boundingBox.UpperRightPoint.Y);
             }
             if (columnName == "NAME_2")
             {
                 //Get the selected layers
                 LayerOverlay tileOverlay = (LayerOverlay)map.CustomOverlays["StaticOverlay2"];
-                ShapeFileFeatureLayer counties = (ShapeFileFeatureLayer)tileOverlay.Layers["DivisionLayer"];
+                ShapeFileFeatureLayer counties = tileOverlay.Layers.Contains("DivisionLayer") ? (ShapeFileFeatureLayer)tileOverlay.Layers["DivisionLayer"] : null;
                 RectangleShape boundingBox = map.CurrentExtent;
-                map.CurrentExtent = ExtentHelper.GetDrawingExtent(counties.GetBoundingBox(), map.WidthInPixels, map.HeightInPixels);
-                boundingBox = counties.GetBoundingBox();
+                if (counties != null)
+                {
+                    counties.Open();
+                    map.CurrentExtent = ExtentHelper.GetDrawingExtent(counties.GetBoundingBox(), map.WidthInPixels, map.HeightInPixels);
+                    boundingBox = counties.GetBoundingBox();
+                    counties.Close();
+                }
                 boundingValue = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", boundingBox.LowerLeftPoint.X, boundingBox.LowerLeftPoint.Y, boundingBox.UpperRightPoint.X, boundingBox.UpperRightPoint.Y);
             }
             if (columnName == "NAME_3")
             {
                 //Get the selected layers
                 LayerOverlay tileOverlay = (LayerOverlay)map.CustomOverlays["StaticOverlay2"];
-                ShapeFileFeatureLayer counties = (ShapeFileFeatureLayer)tileOverlay.Layers["DistrictLayer"];
+                ShapeFileFeatureLayer counties = tileOverlay.Layers.Contains("DistrictLayer") ? (ShapeFileFeatureLayer)tileOverlay.Layers["DistrictLayer"] : null;
                 RectangleShape boundingBox = map.CurrentExtent;
-                map.CurrentExtent = ExtentHelper.GetDrawingExtent(counties.GetBoundingBox(), map.WidthInPixels, map.HeightInPixels);
-                boundingBox = counties.GetBoundingBox();
+                if (counties != null)
+                {
+                    counties.Open();
+                    map.CurrentExtent = ExtentHelper.GetDrawingExtent(counties.GetBoundingBox(), map.WidthInPixels, map.HeightInPixels);
+                    boundingBox = counties.GetBoundingBox();
+                    counties.Close();
+                }
                 boundingValue = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", boundingBox.LowerLeftPoint.X, boundingBox.LowerLeftPoint.Y, boundingBox.UpperRightPoint.X, boundingBox.UpperRightPoint.Y);
             }
             if (columnName == "TEHSIL")
             {
                 //Get the selected layers
                 LayerOverlay tileOverlay = (LayerOverlay)map.CustomOverlays["StaticOverlay2"];
-                ShapeFileFeatureLayer counties = (ShapeFileFeatureLayer)tileOverlay.Layers["TahseelLayer"];
+                ShapeFileFeatureLayer counties = tileOverlay.Layers.Contains("TahseelLayer") ? (ShapeFileFeatureLayer)tileOverlay.Layers["TahseelLayer"] : null;
                 RectangleShape boundingBox = map.CurrentExtent;
-                map.CurrentExtent = ExtentHelper.GetDrawingExtent(counties.GetBoundingBox(), map.WidthInPixels, map.HeightInPixels);
-                boundingBox = counties.GetBoundingBox();
+                if (counties != null)
+                {
+                    counties.Open();
+                    map.CurrentExtent = ExtentHelper.GetDrawingExtent(counties.GetBoundingBox(), map.WidthInPixels, map.HeightInPixels);
+                    boundingBox = counties.GetBoundingBox();
+                    counties.Close();
+                }
                 boundingValue = string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0},{1},{2},{3}", boundingBox.LowerLeftPoint.X, boundingBox.LowerLeftPoint.Y, boundingBox.UpperRightPoint.X, boundingBox.UpperRightPoint.Y);
             }
             string result = boundingValue + "|" + 0;

@@ -15,7 +15,7 @@ namespace MapSuite_using_MVC.Controllers
             NDVEntities obj = new NDVEntities();
             var check = obj.Locations.Where(yy => yy.Province_ID == hlp.Prov_ID).Select(yy => yy.Location_ID).ToList();
             var attr = obj.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
-            var subAttr = obj.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr);
+            var subAttr = obj.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr && y.Attribute_ID == attr.Attribute_ID);
             var re = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
 
             var d = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID == hlp.SubAttr).Select(x => x.SubAttr_Name);
@@ -35,7 +35,7 @@ namespace MapSuite_using_MVC.Controllers
                 for (int i = 0; i < maleScenerio.Count; i++)
                 {
                     int element1 = maleScenerio.ElementAt(i);
-                    int element2 = femaleScenerio.ElementAt(i);
+                    int element2 = femaleScenerio.ElementAtOrDefault(i);
                     long?[] outputs = (from x in obj.Multi_Value
                                        where x.Scenerio_ID == element1
                                        select x.M_Attr_Value).ToArray();
@@ -59,8 +59,8 @@ namespace MapSuite_using_MVC.Controllers
 
                 for(int aaaa = 0; aaaa < o1.Length; aaaa ++)
                 {
-                    inputValccc.Add((long) o1.GetValue(aaaa));
-                    outputValccc.Add((long)o2.GetValue(aaaa));
+                    inputValccc.Add(Convert.ToInt64(o1.GetValue(aaaa)));
+                    outputValccc.Add(aaaa < o2.Length ? Convert.ToInt64(o2.GetValue(aaaa)) : 0);
                 }
             }          
 
@@ -68,7 +68,7 @@ namespace MapSuite_using_MVC.Controllers
             long sum1 = 0;
             long sum2 = 0;
             
-            for (int jj = hlp.SubAttr-1; jj < inputValccc.Count; jj = jj + re.Length)
+            for (int jj = obj.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < hlp.SubAttr); jj < inputValccc.Count; jj = jj + re.Length)
             {
                 sum1 = sum1 + inputValccc.ElementAt(jj);
                 sum2 = sum2 + outputValccc.ElementAt(jj);

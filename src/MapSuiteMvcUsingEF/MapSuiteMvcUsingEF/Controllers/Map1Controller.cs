@@ -42,7 +42,7 @@ namespace MapSuite_using_MVC.Controllers
             {
                 var listing = collec_list.ElementAt(i);
                 for (int j = 0; j < listing.Length; j++)
-                    collec_list_2.Add(((long)(listing.GetValue(j))));
+                    collec_list_2.Add(Convert.ToInt64(listing.GetValue(j)));
             }
             var collec_sum_list = new List<long>();
             for (int i = 0; i < subAttr.Length; i++)

@@ -39,7 +39,7 @@ namespace MapSuite_using_MVC.Controllers
                 Array element = MAttr.ElementAt(k);
                 for (int l = 0; l < element.Length; l++)
                 {
-                    ResultList.Add((long)element.GetValue(l));
+                    ResultList.Add(Convert.ToInt64(element.GetValue(l)));
                 }
             }
             List<long> Total = new List<long>();
@@ -90,7 +90,7 @@ namespace MapSuite_using_MVC.Controllers
                 Array element = MAttr.ElementAt(k);
                 for (int l = 0; l < element.Length; l++)
                 {
-                    ResultList.Add((long)element.GetValue(l));
+                    ResultList.Add(Convert.ToInt64(element.GetValue(l)));
                 }
             }
             List<long> Total = new List<long>();

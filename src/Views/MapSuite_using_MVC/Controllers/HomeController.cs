@@ -17,9 +17,9 @@ namespace MapSuite_using_MVC.Controllers
             NDVEntities db = new NDVEntities();
             Location loc = db.Locations.First(z => z.Province_ID == hlp.Prov_ID && z.District_ID == hlp.Dist_ID && z.Tehsil_ID == hlp.Teh_ID && z.UC_ID == null);
             Attribute attr = db.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
-            Scenerio sc1 = db.Scenerios.First(y => y.Attribute_ID == attr.Attribute_ID && y.Location_ID == loc.Location_ID);
-            Scenerio sc2 = db.Scenerios.First(y => y.Attribute_ID == attr.Attribute_ID && y.Location_ID == loc.Location_ID);
-            Scenerio sc3 = db.Scenerios.First(y => y.Attribute_ID == attr.Attribute_ID && y.Location_ID == loc.Location_ID);
+            Scenerio sc1 = db.Scenerios.FirstOrDefault(y => y.Attribute_ID == attr.Attribute_ID && y.Location_ID == loc.Location_ID && y.Year == 2007) ?? new Scenerio();
+            Scenerio sc2 = db.Scenerios.FirstOrDefault(y => y.Attribute_ID == attr.Attribute_ID && y.Location_ID == loc.Location_ID && y.Year == 2008) ?? new Scenerio();
+            Scenerio sc3 = db.Scenerios.FirstOrDefault(y => y.Attribute_ID == attr.Attribute_ID && y.Location_ID == loc.Location_ID && y.Year == 2009) ?? new Scenerio();
 
             string[] defName1 = db.Multi_Value.Where(x => x.Scenerio_ID == sc1.Scenerio_ID).Select(x => x.M_Attr_Name).ToArray();
             long?[] defValue1 = db.Multi_Value.Where(x => x.Scenerio_ID == sc1.Scenerio_ID).Select(x => x.M_Attr_Value).ToArray();
@@ -40,13 +40,14 @@ namespace MapSuite_using_MVC.Controllers
             Attribute attr = db.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
             List<int> yut=db.Scenerios.Where(zz=>zz.Attribute_ID==attr.Attribute_ID&&zz.Gender.Equals("Male")&&zz.Location_ID==loc.Location_ID).Select(zz=>zz.Scenerio_ID).ToList<int>();
             string[] defName1 = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == loc.Location_ID).Select(zz => zz.Age).ToArray();
+            int?[] defYear1 = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == loc.Location_ID).Select(zz => zz.Year).ToArray();
             long abb = 0;
             List<long> defValue1 = new List<long>();
 
             foreach (int xy in yut)
             {
                 Multi_Value mlv = db.Multi_Value.First(y => y.Scenerio_ID == xy && y.M_Attr_Name.Equals(sat.SubAttr_Name));
-                defValue1.Add(mlv.M_Attr_Value.Value);
+                defValue1.Add(mlv.M_Attr_Value.GetValueOrDefault());
             }
             Scenerio sc2 = db.Scenerios.First(y => y.Attribute_ID == attr.Attribute_ID && y.Location_ID == loc.Location_ID && y.Gender.Equals("Male"));
 
@@ -54,7 +55,9 @@ namespace MapSuite_using_MVC.Controllers
 
             long[] defValue = { abb, abb, abb, abb };
             string[] year = { "2007", "2008", "2009" };
-            return Json(new object[] { year, defName1, defValue1.ToArray(), defName1, defValue1.ToArray(), defName1, defValue1.ToArray() }, JsonRequestBehavior.AllowGet);
+            Func<int, string[]> agesOf = y1 => defName1.Where((a, i) => defYear1[i] == y1).ToArray();
+            Func<int, long[]> valuesOf = y1 => defValue1.Where((v, i) => defYear1[i] == y1).ToArray();
+            return Json(new object[] { year, agesOf(2007), valuesOf(2007), agesOf(2008), valuesOf(2008), agesOf(2009), valuesOf(2009) }, JsonRequestBehavior.AllowGet);
         }
 	}
 }
