@@ -46,16 +46,15 @@ namespace MapSuite_using_MVC.Controllers
             Problem_Post problem_pos = new Problem_Post();
             if (!(Session["UID"] is int)) return RedirectToAction("HomePage");
             uid = (int)Session["UID"];
-            int[] yy = data.User_Info.Where(x => (x.User_ID == uid)).Select(x => x.User_ID).ToArray();
+            int[] userIds = data.User_Info.Where(x => (x.User_ID == uid)).Select(x => x.User_ID).ToArray();
 
 
-            problem_pos.User_ID = yy[0];
+            problem_pos.User_ID = userIds[0];
             problem_pos.Problem = Request["msg1"];
             problem_pos.Like = 0;
             problem_pos.Dislike = 0;
             problem_pos.Report = 0;
-            DateTime fj = DateTime.Now;
-            problem_pos.Time = fj;
+            problem_pos.Time = DateTime.Now;
             data.Problem_Post.Add(problem_pos);
 
             data.SaveChanges();
@@ -66,12 +65,12 @@ namespace MapSuite_using_MVC.Controllers
         public ActionResult SaveMessages()
         {
             NDVEntities data = new NDVEntities();
-            UserMessage user = new UserMessage();
-            user.Username = Request["un"];
-            user.Email = Request["em"];
-            user.PhoneNo = Request["ph"];
-            user.Message = Request["msg"];
-            data.UserMessages.Add(user);
+            UserMessage message = new UserMessage();
+            message.Username = Request["un"];
+            message.Email = Request["em"];
+            message.PhoneNo = Request["ph"];
+            message.Message = Request["msg"];
+            data.UserMessages.Add(message);
             data.SaveChanges();
 
 
@@ -174,7 +173,6 @@ namespace MapSuite_using_MVC.Controllers
         [ValidateAntiForgeryToken]
         public ActionResult EditProfile()
         {
-            string prev_pass = Request["email"];
             NDVEntities data = new NDVEntities();
 
             if (!(Session["UID"] is int)) return RedirectToAction("HomePage");

@@ -17,8 +17,8 @@ namespace MapSuite_using_MVC.Controllers
             List<int> loc_List = obj.Locations.Where(yy => yy.Province_ID == hlp.Prov_ID && yy.District_ID == hlp.Dist_ID).Select(yy => yy.Location_ID).ToList();
             Attribute attr = obj.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
             obj.Sub_Attribute.First(y => y.SubAttr_ID == hlp.SubAttr && y.Attribute_ID == attr.Attribute_ID);
-            string[] tttt = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
-            var squb = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID == hlp.SubAttr).Select(x => x.SubAttr_Name);
+            string[] subAttrNames = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
+            var subAttrName = obj.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID == hlp.SubAttr).Select(x => x.SubAttr_Name);
             List<Array> listOfMarkerValue_M = new List<Array>();
             List<Array> listOfMarkerValue_F = new List<Array>();
 
@@ -55,15 +55,15 @@ namespace MapSuite_using_MVC.Controllers
                 }
             }
 
-            long han_M = 0;
-            long han_F = 0;
+            long sum_M = 0;
+            long sum_F = 0;
 
-            for (int hM = obj.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < hlp.SubAttr); hM < marker_valsFinal_M.Count; hM = hM + tttt.Length)
+            for (int hM = obj.Sub_Attribute.Count(x => x.Attribute_ID == attr.Attribute_ID && x.SubAttr_ID < hlp.SubAttr); hM < marker_valsFinal_M.Count; hM = hM + subAttrNames.Length)
             {
-                han_M = han_M + marker_valsFinal_M.ElementAt(hM);
-                han_F = han_F + marker_valsFinal_F.ElementAt(hM);
+                sum_M = sum_M + marker_valsFinal_M.ElementAt(hM);
+                sum_F = sum_F + marker_valsFinal_F.ElementAt(hM);
             }
-            object[] result = new object[] { squb, han_M, han_F };
+            object[] result = new object[] { subAttrName, sum_M, sum_F };
             return Json(result, JsonRequestBehavior.AllowGet);
         }
     }

@@ -13,17 +13,14 @@ namespace MapSuite_using_MVC.Controllers
         [HttpPost]
         public JsonResult PeopleData(List<string> y, List<string> z, string name, string loc)
         {
-            string name_col = name;
             NDVEntities db = new NDVEntities();
             bool flag = false;
-            List<string> variable = y;
-            string[] res = variable.ElementAt(0).Split(',');//Column Names
-            List<string> variable1 = z;
-            string[] res1 = variable1.ElementAt(0).Split(',');//Values
+            string[] res = y.ElementAt(0).Split(',');//Column Names
+            string[] res1 = z.ElementAt(0).Split(',');//Values
             Models.Attribute attr=new Models.Attribute();
             try
             {
-                attr = db.Attributes.First(aa => aa.Attribute_Name.Equals(name_col));
+                attr = db.Attributes.First(aa => aa.Attribute_Name.Equals(name));
                 flag = true;
             }
             catch
@@ -34,7 +31,7 @@ namespace MapSuite_using_MVC.Controllers
             {
                 flag = false;
                 Models.Attribute a = new Models.Attribute();
-                a.Attribute_Name = name_col;
+                a.Attribute_Name = name;
                 a.Flag = 1;
                 db.Attributes.Add(a);
                 db.SaveChanges();
@@ -42,7 +39,7 @@ namespace MapSuite_using_MVC.Controllers
             int Attribute_Ids = 8;
             try
             {
-                attr = db.Attributes.First(aa => aa.Attribute_Name.Equals(name_col));
+                attr = db.Attributes.First(aa => aa.Attribute_Name.Equals(name));
                 Attribute_Ids = attr.Attribute_ID;
             }
             catch
@@ -62,15 +59,15 @@ namespace MapSuite_using_MVC.Controllers
                     db.SaveChanges();
                 }
             }
-            List<int> info = new List<int>();
+            List<int> scenerioIds = new List<int>();
 
             for (int k = 0; k < res1.Length; k = k + res.Length)
             {
                 int Scenerio_ID;
                 Scenerio scn1=new Scenerio();
                 scn1.Location_ID = 1;
-                scn1.Age = res1.ElementAt(k + 1).ToString();
-                scn1.Gender = res1.ElementAt(k + 2).ToString();
+                scn1.Age = res1.ElementAt(k + 1);
+                scn1.Gender = res1.ElementAt(k + 2);
                 scn1.Year=int.Parse(res1[k]);
                 scn1.Attribute_ID=Attribute_Ids;
                 Scenerio sc = new Scenerio();
@@ -88,7 +85,7 @@ namespace MapSuite_using_MVC.Controllers
                         sc1 = scn1;
                     }
                             Scenerio_ID = sc1.Scenerio_ID;
-                    info.Add(Scenerio_ID);
+                    scenerioIds.Add(Scenerio_ID);
                 }
                 catch
                 {
@@ -105,7 +102,7 @@ namespace MapSuite_using_MVC.Controllers
                     }
 
                     Scenerio_ID = sc2.Scenerio_ID;
-                    info.Add(Scenerio_ID);
+                    scenerioIds.Add(Scenerio_ID);
                     }
                     catch
                     {
@@ -115,29 +112,29 @@ namespace MapSuite_using_MVC.Controllers
                 }
             }
             New_People_Data npd = new New_People_Data();
-            List<List<string>> info1 = new List<List<string>>();
+            List<List<string>> rows = new List<List<string>>();
             for (int k = 3, l = 1; k <= res1.Length; k += res.Length, l++)
             {
-                List<string> info2 = new List<string>();
+                List<string> row = new List<string>();
                 for (int i = k; i < res.Length * l; i++)
                 {
-                    info2.Add(res1[i]);
+                    row.Add(res1[i]);
                 }
-                info1.Add(info2);
+                rows.Add(row);
             }
             int j1 = 0;
             for (int k = 1; k <= res1.Length / res.Length; k += 1)
             {
                 try
                 {
-                    int Scenerio_lidyt = info.ElementAt(j1++);
-                    List<string> hlp = info1[k - 1];
-                    for (int i = 0; i < hlp.Count; i++)
+                    int scenerioId = scenerioIds.ElementAt(j1++);
+                    List<string> values = rows[k - 1];
+                    for (int i = 0; i < values.Count; i++)
                     {
                         npd = new New_People_Data();
-                        npd.Scenerio_ID = Scenerio_lidyt;
+                        npd.Scenerio_ID = scenerioId;
                         npd.Multi_Value_Name = res[i + 3];
-                        npd.Multi_Value_Stats = int.Parse(hlp[i]);
+                        npd.Multi_Value_Stats = int.Parse(values[i]);
                         db.New_People_Data.Add(npd);
                         db.SaveChanges();
                     }
@@ -147,14 +144,13 @@ namespace MapSuite_using_MVC.Controllers
                     throw;
                 }
             }
-            return Json(variable);
+            return Json(y);
         }
         [HttpPost]
         public JsonResult getColumnNameOnly(int y)
         {
             NDVEntities db = new NDVEntities();
-            int x=y;
-            List<string> variable = (from xx in db.Sub_Attribute where xx.Attribute_ID == x select xx.SubAttr_Name).ToList();
+            List<string> variable = (from xx in db.Sub_Attribute where xx.Attribute_ID == y select xx.SubAttr_Name).ToList();
             return Json(variable);
         }
     }

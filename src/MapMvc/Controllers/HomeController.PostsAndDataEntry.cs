@@ -21,7 +21,6 @@ namespace MapSuite_using_MVC.Controllers
         public JsonResult UserRelatedData(helping hlp)
         {
             NDVEntities ndv = new NDVEntities();
-            string aatt =hlp.Attr_Name.ToString() ;
             Location loc = ndv.Locations.First(x=>x.Tehsil_ID==1);
            
                 
@@ -30,15 +29,15 @@ namespace MapSuite_using_MVC.Controllers
 
 
 
-            MapSuite_using_MVC.Models.Attribute attr = ndv.Attributes.First(y => y.Attribute_Name.Equals(aatt));
+            MapSuite_using_MVC.Models.Attribute attr = ndv.Attributes.First(y => y.Attribute_Name.Equals(hlp.Attr_Name));
                 var sub_Attributes_list = (from x in ndv.Sub_Attribute where x.Attribute_ID == attr.Attribute_ID select x.SubAttr_Name).ToArray();
              var array_List = new List<Array>();
                var ids_List = (from zz in ndv.Scenerios where zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == loc.Location_ID select zz.Scenerio_ID).ToList();
                  for (int i = 0; i < ids_List.Count; i++)
                     {
-                        int co = ids_List.ElementAt(i);
+                        int scenerioId = ids_List.ElementAt(i);
                    
-                    var ss_Value_Desaggregated = (from x in ndv.Multi_Value where x.Scenerio_ID == co select x.M_Attr_Value).ToArray();
+                    var ss_Value_Desaggregated = (from x in ndv.Multi_Value where x.Scenerio_ID == scenerioId select x.M_Attr_Value).ToArray();
                    
                     
                     array_List.Add(ss_Value_Desaggregated);
@@ -146,8 +145,7 @@ namespace MapSuite_using_MVC.Controllers
         public JsonResult getColumnName(int y)
         {
             NDVEntities ndv = new NDVEntities();
-            int Att_Name = y;
-            var dyn_table_Attributes = (from x in ndv.Sub_Attribute where x.Attribute_ID == Att_Name select x.SubAttr_Name).ToList();
+            var dyn_table_Attributes = (from x in ndv.Sub_Attribute where x.Attribute_ID == y select x.SubAttr_Name).ToList();
 
             dyn_table_Attributes.Insert(0, "Sr#");
             dyn_table_Attributes.Insert(1, "Year");
@@ -165,29 +163,27 @@ namespace MapSuite_using_MVC.Controllers
 
             NDVEntities ndv = new NDVEntities();
             bool check = false;
-            var names = y;
-            var name_split_values = names.ElementAt(0).Split(',');
-            var year = z;
-            var year_split_value = year.ElementAt(0).Split(',');
-            var yearconv = new List<int>();
-            for (int i = 0; i < year_split_value.Length; i++)
+            var name_split_values = y.ElementAt(0).Split(',');
+            var values = z.ElementAt(0).Split(',');
+            var numbers = new List<int>();
+            for (int i = 0; i < values.Length; i++)
             {
 
                 try
                 {
 
-                    yearconv.Add(int.Parse(year_split_value[i]));
+                    numbers.Add(int.Parse(values[i]));
 
                 }
                 catch
                 {
 
-                    yearconv.Add(0);
+                    numbers.Add(0);
                 }
 
             }
 
-            var length = yearconv.Count;
+            var length = numbers.Count;
 
 
 
@@ -255,15 +251,15 @@ namespace MapSuite_using_MVC.Controllers
 
 
 
-            var new_Attr_List = new List<int>();
+            var scenerioIds = new List<int>();
 
-            for (int i = 0; i < yearconv.Count;)
+            for (int i = 0; i < numbers.Count;)
             {
                 var sc = new MapSuite_using_MVC.Models.Scenerio();
                 sc.Location_ID = 1;
                 sc.Age = "A";
                 sc.Gender = "B";
-                sc.Year = yearconv.ElementAt(i);
+                sc.Year = numbers.ElementAt(i);
                 sc.Attribute_ID = Attr_id;
                 
 
@@ -271,15 +267,15 @@ namespace MapSuite_using_MVC.Controllers
 
               
 
-                int attr_ID = 0;
+                int scenerioId = 0;
                 try
                 {
                     ab = (from sel in ndv.Scenerios
                                where (sel.Year == sc.Year && sel.Location_ID == sc.Location_ID && sel.Age == "A" && sel.Gender == "B" && sel.Attribute_ID == sc.Attribute_ID) 
                     
                           select sel).First<MapSuite_using_MVC.Models.Scenerio>();
-                    attr_ID = ab.Scenerio_ID;
-                    new_Attr_List.Add(attr_ID);
+                    scenerioId = ab.Scenerio_ID;
+                    scenerioIds.Add(scenerioId);
                 }
                 catch
                 {
@@ -304,8 +300,8 @@ namespace MapSuite_using_MVC.Controllers
                               where (sel.Year == sc.Year && sel.Location_ID == sc.Location_ID && sel.Age == "A" && sel.Gender == "B" && sel.Attribute_ID == sc.Attribute_ID)
 
                               select sel).First<MapSuite_using_MVC.Models.Scenerio>();
-                        attr_ID = ab.Scenerio_ID;
-                        new_Attr_List.Add(attr_ID);
+                        scenerioId = ab.Scenerio_ID;
+                        scenerioIds.Add(scenerioId);
                     }
                     catch
                     {
@@ -323,7 +319,7 @@ namespace MapSuite_using_MVC.Controllers
 
 
          
-            var nnn = new MapSuite_using_MVC.Models.New_Place_Data();
+            var placeData = new MapSuite_using_MVC.Models.New_Place_Data();
         
                 var ListColl = new List<List<int>>();
                
@@ -337,7 +333,7 @@ namespace MapSuite_using_MVC.Controllers
 
                     for (int jj = p; jj < name_split_values.Length * mul; jj++)
                     {
-                        ll.Add(yearconv.ElementAt(jj));
+                        ll.Add(numbers.ElementAt(jj));
 
 
                     }
@@ -349,26 +345,26 @@ namespace MapSuite_using_MVC.Controllers
 
                
 
-                int rowwwww = 0;
+                int row = 0;
 
             
-                    for (int kkkk = 1; kkkk <= yearconv.Count / name_split_values.Length; kkkk++)
+                    for (int k = 1; k <= numbers.Count / name_split_values.Length; k++)
                     {
                         try
                         {
-                            var valll = new_Attr_List.ElementAt(rowwwww++);
+                            var scenerioId = scenerioIds.ElementAt(row++);
 
 
-                            var dyn_values = ListColl.ElementAt(kkkk - 1);
+                            var dyn_values = ListColl.ElementAt(k - 1);
 
 
-                            for (int jjj = 0; jjj < dyn_values.Count; jjj++)
+                            for (int column = 0; column < dyn_values.Count; column++)
                             {
-                                nnn = new MapSuite_using_MVC.Models.New_Place_Data();
-                                nnn.Scenerio_ID = valll;
-                                nnn.Multi_Value_Name = name_split_values[jjj + 1];
-                                nnn.Multi_Value_Stats = dyn_values.ElementAt(jjj);
-                                ndv.New_Place_Data.Add(nnn);
+                                placeData = new MapSuite_using_MVC.Models.New_Place_Data();
+                                placeData.Scenerio_ID = scenerioId;
+                                placeData.Multi_Value_Name = name_split_values[column + 1];
+                                placeData.Multi_Value_Stats = dyn_values.ElementAt(column);
+                                ndv.New_Place_Data.Add(placeData);
                                 ndv.SaveChanges();
 
                                
@@ -386,7 +382,7 @@ namespace MapSuite_using_MVC.Controllers
                     }
 
                     
-                    return Json(names, JsonRequestBehavior.AllowGet);
+                    return Json(y, JsonRequestBehavior.AllowGet);
 
         }
 

@@ -45,19 +45,19 @@ namespace MapSuite_using_MVC.Controllers
               }
           }
 
-          List<Int64> bothquestions = new List<Int64>();       
+          List<Int64> totals = new List<Int64>();       
             for(int r=0;r<sattribute_names.Length;r++)
             {
                 Int64 sum = 0;
                 for (int s = r; s < Male_num.Count;s = s+sattribute_names.Length)
                 {
-                     sum =sum+ (Int64)Male_num.ElementAt(s);
+                     sum =sum+ Male_num.ElementAt(s);
                        
                 }
-                bothquestions.Add(sum);
+                totals.Add(sum);
             }
 
-            Object[] arr3 = new Object[] { sattribute_names, bothquestions };
+            Object[] arr3 = new Object[] { sattribute_names, totals };
 
 
             return Json(arr3, JsonRequestBehavior.AllowGet);

@@ -38,22 +38,20 @@ namespace MapSuite_using_MVC.Controllers
             Location loc = db.Locations.First(z => z.Province_ID == hlp.Prov_ID && z.District_ID == hlp.Dist_ID && z.Tehsil_ID == hlp.Teh_ID && z.UC_ID == null);
             Sub_Attribute sat = db.Sub_Attribute.First(z => z.SubAttr_ID == hlp.SubAttr);
             Attribute attr = db.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
-            List<int> yut=db.Scenerios.Where(zz=>zz.Attribute_ID==attr.Attribute_ID&&zz.Gender.Equals("Male")&&zz.Location_ID==loc.Location_ID).Select(zz=>zz.Scenerio_ID).ToList<int>();
+            List<int> maleScenerioIds=db.Scenerios.Where(zz=>zz.Attribute_ID==attr.Attribute_ID&&zz.Gender.Equals("Male")&&zz.Location_ID==loc.Location_ID).Select(zz=>zz.Scenerio_ID).ToList<int>();
             string[] defName1 = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == loc.Location_ID).Select(zz => zz.Age).ToArray();
             int?[] defYear1 = db.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == loc.Location_ID).Select(zz => zz.Year).ToArray();
-            long abb = 0;
             List<long> defValue1 = new List<long>();
 
-            foreach (int xy in yut)
+            foreach (int scenerioId in maleScenerioIds)
             {
-                Multi_Value mlv = db.Multi_Value.First(y => y.Scenerio_ID == xy && y.M_Attr_Name.Equals(sat.SubAttr_Name));
+                Multi_Value mlv = db.Multi_Value.First(y => y.Scenerio_ID == scenerioId && y.M_Attr_Name.Equals(sat.SubAttr_Name));
                 defValue1.Add(mlv.M_Attr_Value.GetValueOrDefault());
             }
             Scenerio sc2 = db.Scenerios.First(y => y.Attribute_ID == attr.Attribute_ID && y.Location_ID == loc.Location_ID && y.Gender.Equals("Male"));
 
             string[] defName = db.Multi_Value.Where(x => x.Scenerio_ID == sc2.Scenerio_ID).Select(x => x.M_Attr_Name).ToArray();
 
-            long[] defValue = { abb, abb, abb, abb };
             string[] year = { "2007", "2008", "2009" };
             Func<int, string[]> agesOf = y1 => defName1.Where((a, i) => defYear1[i] == y1).ToArray();
             Func<int, long[]> valuesOf = y1 => defValue1.Where((v, i) => defYear1[i] == y1).ToArray();

@@ -44,7 +44,7 @@ namespace MapSuite_using_MVC.Controllers
             string sr = "sr";
             string year = "year";
             string gender = "gender";
-            string agegor = "age group";
+            string ageGroup = "age group";
             string male = "male";
             string female = "female";
             
@@ -60,7 +60,7 @@ namespace MapSuite_using_MVC.Controllers
                 if (i == 1)
                 {
                     if (!(sr == valueArray[1,1].ToString().ToLower() && year ==valueArray[1, 2].ToString().ToLower() && gender == valueArray[1,3].ToString().ToLower()
-                        && agegor == valueArray[1, 4].ToString().ToLower()))
+                        && ageGroup == valueArray[1, 4].ToString().ToLower()))
                     { 
                         xlWorkbook.Close(Missing.Value, Missing.Value, Missing.Value);
                         return false;
@@ -157,14 +157,12 @@ namespace MapSuite_using_MVC.Controllers
             attrlist.Insert(2, "Gender");
             attrlist.Insert(3, "Age Group");
 
-            string fname1 = Server.MapPath("~/file/template.xls");
+            string templatePath = Server.MapPath("~/file/template.xls");
             Random random = new Random();
 
             Excel.Application xlApp = new Excel.Application();
-            Excel.Workbook xlWorkbook = xlApp.Workbooks.Open(fname1);
+            Excel.Workbook xlWorkbook = xlApp.Workbooks.Open(templatePath);
             Excel.Worksheet xlWorksheet = (Excel.Worksheet)xlWorkbook.Sheets[1];
-            int rowcount = xlWorksheet.UsedRange.Rows.Count;
-            rowcount = rowcount + xlWorksheet.UsedRange.Row - 1;
             for (int i=1; i <= xlWorksheet.UsedRange.Rows.Count; i++)
             {
 
@@ -190,7 +188,7 @@ namespace MapSuite_using_MVC.Controllers
             string[] agename ={ "2", "18 plus", "15 - 19", "20 - 24", "25 - 29", "30 - 34", "35 - 39", "40 - 44", "45 - 49", "50 - 54", "55 - 59", "60 - 64", "65 - 69", "70 - 74", "75 & ABOVE" };
 
             int xr = 2,age=1;
-             for (int i=0; i < 15; i++)
+             for (int i=0; i < agename.Length; i++)
             {
                 xlWorksheet.Cells[xr, 1] = age;
                 xlWorksheet.Cells[xr, 2] = "1998";
