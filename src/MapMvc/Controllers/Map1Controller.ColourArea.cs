@@ -32,10 +32,10 @@ namespace MapSuite_using_MVC.Controllers
                 strquery = "select NAME_1 from PAK_adm1 where NAME_1 ='" + (objdbfndv.Dbf_Loc_Name ?? "").Replace("'", "''") + "'";
 
 
-                ShapeFileFeatureSource shp_PAK_adm1_districts = new ShapeFileFeatureSource(Server.MapPath(@"~/ShapeFiles/PAK_adm1.shp"));
-                shp_PAK_adm1_districts.Open();
-                dtrec = shp_PAK_adm1_districts.ExecuteQuery(strquery);
-                shp_PAK_adm1_districts.Close();
+                ShapeFileFeatureSource shp_PAK_adm1 = new ShapeFileFeatureSource(Server.MapPath(@"~/ShapeFiles/PAK_adm1.shp"));
+                shp_PAK_adm1.Open();
+                dtrec = shp_PAK_adm1.ExecuteQuery(strquery);
+                shp_PAK_adm1.Close();
 
                 foreach (System.Data.DataRow dr in dtrec.Rows)
                 {
@@ -49,7 +49,7 @@ namespace MapSuite_using_MVC.Controllers
                 var MapToolOverlay_LayerOverlay = (LayerOverlay)map.CustomOverlays["StaticOverlay"];
                 ShapeFileFeatureLayer shape_pro_COLUMN_capital = ((ShapeFileFeatureLayer)MapToolOverlay_LayerOverlay.Layers["CapitalLayer"]);
                 shape_pro_COLUMN_capital.Open();
-                Collection<Feature> featuredistrictscuttent = shape_pro_COLUMN_capital.QueryTools.GetFeaturesByColumnValue("NAME_1", objdbfndv.Dbf_Loc_Name, ReturningColumnsType.AllColumns);
+                Collection<Feature> features = shape_pro_COLUMN_capital.QueryTools.GetFeaturesByColumnValue("NAME_1", objdbfndv.Dbf_Loc_Name, ReturningColumnsType.AllColumns);
                 shape_pro_COLUMN_capital.ZoomLevelSet.ZoomLevel07.CustomStyles.Clear();
 
                 Collection<GeoColor> GeoColors = GeoColor.GetColorsInQualityFamily(GeoColor.StandardColors.GreenYellow, stlist.Count);
@@ -63,7 +63,7 @@ namespace MapSuite_using_MVC.Controllers
                 shape_pro_COLUMN_capital.ZoomLevelSet.ZoomLevel07.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level08;
                 shape_pro_COLUMN_capital.Close();
 
-                strcenter = featuredistrictscuttent[0].GetBoundingBox().GetCenterPoint().ToString();
+                strcenter = features[0].GetBoundingBox().GetCenterPoint().ToString();
             }
             if (args[0].ToString() != "null" && args[1].ToString() != "null" && args[2].ToString() == "null")
             {
@@ -94,7 +94,7 @@ namespace MapSuite_using_MVC.Controllers
                 var MapToolOverlay_LayerOverlay = (LayerOverlay)map.CustomOverlays["StaticOverlay"];
                 ShapeFileFeatureLayer shape_pro_COLUMN_districts = ((ShapeFileFeatureLayer)MapToolOverlay_LayerOverlay.Layers["DistrictLayer"]);
                 shape_pro_COLUMN_districts.Open();
-                Collection<Feature> featuredistrictscuttent = shape_pro_COLUMN_districts.QueryTools.GetFeaturesByColumnValue("NAME_3", objdbfndv.Dbf_Loc_Name, ReturningColumnsType.AllColumns);
+                Collection<Feature> features = shape_pro_COLUMN_districts.QueryTools.GetFeaturesByColumnValue("NAME_3", objdbfndv.Dbf_Loc_Name, ReturningColumnsType.AllColumns);
                 shape_pro_COLUMN_districts.ZoomLevelSet.ZoomLevel10.CustomStyles.Clear();
 
                 Collection<GeoColor> GeoColors = GeoColor.GetColorsInQualityFamily(GeoColor.StandardColors.GreenYellow, stlist.Count);
@@ -108,7 +108,7 @@ namespace MapSuite_using_MVC.Controllers
                 shape_pro_COLUMN_districts.ZoomLevelSet.ZoomLevel10.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level11;
                 shape_pro_COLUMN_districts.Close();
 
-                strcenter = featuredistrictscuttent[0].GetBoundingBox().GetCenterPoint().ToString();
+                strcenter = features[0].GetBoundingBox().GetCenterPoint().ToString();
             }
 
             if (args[0].ToString() != "null" && args[1].ToString() != "null" && args[2].ToString() != "null")
@@ -124,10 +124,10 @@ namespace MapSuite_using_MVC.Controllers
                 strquery = "select TEHSIL from Pak_Tehsil_Boundary where TEHSIL ='" + args[2].ToString().Replace("'", "''") + "'";
 
 
-                ShapeFileFeatureSource shp_PAK_adm4_districts = new ShapeFileFeatureSource(Server.MapPath(@"~/ShapeFiles/Pak_Tehsil_Boundary.shp"));
-                shp_PAK_adm4_districts.Open();
-                dtrec = shp_PAK_adm4_districts.ExecuteQuery(strquery);
-                shp_PAK_adm4_districts.Close();
+                ShapeFileFeatureSource shp_Pak_Tehsil_Boundary = new ShapeFileFeatureSource(Server.MapPath(@"~/ShapeFiles/Pak_Tehsil_Boundary.shp"));
+                shp_Pak_Tehsil_Boundary.Open();
+                dtrec = shp_Pak_Tehsil_Boundary.ExecuteQuery(strquery);
+                shp_Pak_Tehsil_Boundary.Close();
 
                 foreach (System.Data.DataRow dr in dtrec.Rows)
                 {
@@ -141,7 +141,7 @@ namespace MapSuite_using_MVC.Controllers
                 var MapToolOverlay_LayerOverlay = (LayerOverlay)map.CustomOverlays["StaticOverlay"];
                 ShapeFileFeatureLayer shape_pro_COLUMN_districts = ((ShapeFileFeatureLayer)MapToolOverlay_LayerOverlay.Layers["TahseelLayer"]);
                 shape_pro_COLUMN_districts.Open();
-                Collection<Feature> featuredistrictscuttent = shape_pro_COLUMN_districts.QueryTools.GetFeaturesByColumnValue("TEHSIL", tehsilname, ReturningColumnsType.AllColumns);
+                Collection<Feature> features = shape_pro_COLUMN_districts.QueryTools.GetFeaturesByColumnValue("TEHSIL", tehsilname, ReturningColumnsType.AllColumns);
                 shape_pro_COLUMN_districts.ZoomLevelSet.ZoomLevel11.CustomStyles.Clear();
 
                 Collection<GeoColor> GeoColors = GeoColor.GetColorsInQualityFamily(GeoColor.StandardColors.GreenYellow, stlist.Count);
@@ -155,7 +155,7 @@ namespace MapSuite_using_MVC.Controllers
                 shape_pro_COLUMN_districts.ZoomLevelSet.ZoomLevel11.ApplyUntilZoomLevel = ApplyUntilZoomLevel.Level20;
                 shape_pro_COLUMN_districts.Close();
 
-                strcenter = featuredistrictscuttent[0].GetBoundingBox().GetCenterPoint().ToString();
+                strcenter = features[0].GetBoundingBox().GetCenterPoint().ToString();
             }
             return Json(strcenter, JsonRequestBehavior.AllowGet);
         }

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Web;
 using System.Web.Mvc;
 using MapSuite_using_MVC.Models;
-using MapSuite_using_MVC.Controllers;
 namespace MapSuite_using_MVC.Controllers
 {
     public partial class Map1Controller : Controller
@@ -24,16 +23,13 @@ namespace MapSuite_using_MVC.Controllers
             for (int i = 0; i < MyLoc.Count; i++)
             {
                 var element = MyLoc.ElementAt(i);
-                IQueryable<int> scen = objEFComp.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male")
-                   && zz.Location_ID == element).Select(zz => zz.Scenerio_ID);
-
-                var _scen = scen.ToList();
+                var _scen = objEFComp.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male")
+                   && zz.Location_ID == element).Select(zz => zz.Scenerio_ID).ToList();
 
                 for (int j=0; j <_scen.Count; j++)
                 {
                     var element1 = _scen.ElementAt(j);
-                    IQueryable<Nullable<long>> my = objEFComp.Multi_Value.Where(x => x.Scenerio_ID == element1).Select(x => x.M_Attr_Value);
-                    var values = my.ToArray();
+                    var values = objEFComp.Multi_Value.Where(x => x.Scenerio_ID == element1).Select(x => x.M_Attr_Value).ToArray();
                     collec_list.Add(values);
                 }
             }
@@ -55,7 +51,7 @@ namespace MapSuite_using_MVC.Controllers
             }
             var year = new[] { "2007", "2008", "2009" };
             var data = new object[] { year, subAttr, collec_sum_list };
-            return Json((data), JsonRequestBehavior.AllowGet);
+            return Json(data, JsonRequestBehavior.AllowGet);
         }
     }
 }

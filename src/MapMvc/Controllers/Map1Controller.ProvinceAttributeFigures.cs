@@ -13,15 +13,15 @@ namespace MapSuite_using_MVC.Controllers
         public JsonResult OnlyProvinceWithAttribute(helping hlp)
         {
             NDVEntities ae = new NDVEntities();
-            var result = ae.DbfToNDVs.First(b => b.Dbf_ID == hlp.Prov_ID);
-            List<int> Loction_Ids = ae.Locations.Where(yy => yy.Province_ID == result.NDV_ID).Select(yy => yy.Location_ID).ToList();
-            var ans = ae.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
-            string[] attrnames = ae.Sub_Attribute.Where(x => x.Attribute_ID == ans.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
+            var prov = ae.DbfToNDVs.First(b => b.Dbf_ID == hlp.Prov_ID);
+            List<int> Location_Ids = ae.Locations.Where(yy => yy.Province_ID == prov.NDV_ID).Select(yy => yy.Location_ID).ToList();
+            var attr = ae.Attributes.First(y => y.Attribute_Name == hlp.Attr_Name);
+            string[] attrnames = ae.Sub_Attribute.Where(x => x.Attribute_ID == attr.Attribute_ID).Select(x => x.SubAttr_Name).ToArray();
             List<Array> multivalues = new List<Array>();
-            for (int i = 0; i < Loction_Ids.Count; i++)
+            for (int i = 0; i < Location_Ids.Count; i++)
             {
-                var ids = Loction_Ids.ElementAt(i);
-                List<int> scen_ids = ae.Scenerios.Where(zz => zz.Attribute_ID == ans.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == ids).Select(zz => zz.Scenerio_ID).ToList();
+                var locationId = Location_Ids.ElementAt(i);
+                List<int> scen_ids = ae.Scenerios.Where(zz => zz.Attribute_ID == attr.Attribute_ID && zz.Gender.Equals("Male") && zz.Location_ID == locationId).Select(zz => zz.Scenerio_ID).ToList();
                 for (int j = 0; j < scen_ids.Count; j++)
                 {
                     var element1 = scen_ids.ElementAt(j);

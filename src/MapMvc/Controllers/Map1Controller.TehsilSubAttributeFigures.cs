@@ -44,7 +44,7 @@ namespace MapSuite_using_MVC.Controllers
             // Availablecount
             long availablecount = 0;
 
-            List<Array> av5 = new List<Array>();
+            List<Array> valueArrays = new List<Array>();
             for (int i = 0; i < LocationIds_list.Count; i++)
             {
                 var k = LocationIds_list.ElementAt(i);
@@ -58,16 +58,16 @@ namespace MapSuite_using_MVC.Controllers
 
                     var av = dbEntities.Multi_Value.Where(x => x.Scenerio_ID == l).Select(x => x.M_Attr_Value);
 
-                    av5.Add(av.ToArray());
+                    valueArrays.Add(av.ToArray());
                 }
             }
 
 
             List<long> innerval = new List<long>();
 
-            for (int i = 0; i < av5.Count; i++)
+            for (int i = 0; i < valueArrays.Count; i++)
             {
-                Array aa = av5.ElementAt(i);
+                Array aa = valueArrays.ElementAt(i);
                 for (int j = 0; j < aa.Length; j++)
                 {
                     innerval.Add(Convert.ToInt64(aa.GetValue(j)));

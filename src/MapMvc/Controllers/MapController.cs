@@ -291,9 +291,8 @@ namespace MapSuite_using_MVC.Controllers
         [MapActionFilter]
         public void showDataOnMap(Map map, GeoCollection<object> args)
         {
-            var SrcString = args[0].ToString();
             var Attribute = args[1].ToString();
-            var Location = args[3].ToString();
+            var subAttrName = args[3].ToString();
             
             
             //To REset Layer from One level to another level by removing the layer and then adding a new layer in backgroundLayer Layer
@@ -411,14 +410,14 @@ namespace MapSuite_using_MVC.Controllers
                      }
 
 
-                    var loc = (string[])getAtt[0];
+                    var subAttrNames = (string[])getAtt[0];
                     var val = (List<long>)getAtt[1];
                     double percentage = 0;
 
                     var i2 = 0;
-                    for (i2 = 0; i2 < loc.Length; i2++)
+                    for (i2 = 0; i2 < subAttrNames.Length; i2++)
                     {
-                        if (loc[i2] == Location)
+                        if (subAttrNames[i2] == subAttrName)
                         {
                             percentage = val.Sum() == 0 ? 0 : ((val[i2] * 100) / val.Sum());
                             if (percentage >= 1 && percentage <= 10)
@@ -529,14 +528,14 @@ namespace MapSuite_using_MVC.Controllers
                         continue;
                     }
 
-                    var loc = (string[])getAtt[1];
+                    var subAttrNames = (string[])getAtt[1];
                     var val = (List<long>)getAtt[2];
                     double percentage = 0;
 
                     var i2 = 0;
-                    for (i2 = 0; i2 < loc.Length; i2++)
+                    for (i2 = 0; i2 < subAttrNames.Length; i2++)
                     {
-                        if (loc[i2] == Location)
+                        if (subAttrNames[i2] == subAttrName)
                         {
                             percentage = val.Sum() == 0 ? 0 : ((val[i2] * 100) / val.Sum());
                             if (percentage >= 1 && percentage <= 10)
@@ -655,9 +654,8 @@ namespace MapSuite_using_MVC.Controllers
         [MapActionFilter]
         public void showDataOnMap2(Map map, GeoCollection<object> args)
         {
-            var SrcString = args[0].ToString();
             var Attribute = args[1].ToString();
-            var Location = args[3].ToString();
+            var subAttrName = args[3].ToString();
 
             //To RESET Layer from One level to another level by removing the layer and then adding a new layer in backgroundLayer Layer
 
@@ -770,14 +768,14 @@ namespace MapSuite_using_MVC.Controllers
                         continue;
                     }
 
-                    var loc = (string[])getAtt[0];
+                    var subAttrNames = (string[])getAtt[0];
                     var val = (List<long>)getAtt[1];
                     double percentage = 0;
 
                     var i2 = 0;
-                    for (i2 = 0; i2 < loc.Length; i2++)
+                    for (i2 = 0; i2 < subAttrNames.Length; i2++)
                     {
-                        if (loc[i2] == Location)
+                        if (subAttrNames[i2] == subAttrName)
                         {
                             percentage = val.Sum() == 0 ? 0 : ((val[i2] * 100) /(val.Sum()));
                             if (percentage >= 1 && percentage <= 10)
@@ -988,7 +986,7 @@ namespace MapSuite_using_MVC.Controllers
 
         public object[] OnlyProvinceWithAttribute(string province, string att)
         {
-            object[] nd2 = null;
+            object[] result = null;
             var Val_data = new List<long>();
 
             var Val = new List<long>();
@@ -1042,27 +1040,27 @@ namespace MapSuite_using_MVC.Controllers
                         }
                         Val.Add(sum);
                     }
-                    nd2 = new object[2];
-                    nd2[0] = sub_atr;
-                    nd2[1] = Val;
+                    result = new object[2];
+                    result[0] = sub_atr;
+                    result[1] = Val;
 
                 }
                 else
                 {
                     Val = null;
-                    nd2 = null;
+                    result = null;
                 }
             }
             catch (Exception)
             {
                 Val = null;
-                nd2 = null;
+                result = null;
             }
 
 
 
 
-            return nd2;
+            return result;
 
         }
         public long OnlyProvinceWithSub_Attribute(string province, string att, int sub_att)
@@ -1122,7 +1120,7 @@ namespace MapSuite_using_MVC.Controllers
         {
 
             NDVEntities db = new NDVEntities();
-            object[] nd2 = null;
+            object[] result = null;
             DbfToNDV dist = null;
 
             try
@@ -1185,20 +1183,20 @@ namespace MapSuite_using_MVC.Controllers
 
 
                     string[] years = { "2007", "2008", "2009" };
-                    nd2 = new object[3];
-                    nd2[0] = years;
-                    nd2[1] = sub_atr;
-                    nd2[2] = Val;
+                    result = new object[3];
+                    result[0] = years;
+                    result[1] = sub_atr;
+                    result[2] = Val;
 
                 }
                 else
                 {
-                    nd2 = null;
+                    result = null;
                 }
             }
 
 
-            return nd2;
+            return result;
         }
 
 
