@@ -10,7 +10,7 @@ using Xunit;
 
 namespace NDV.Tests
 {
-    // Job 17: POST /Home/process checks an uploaded sheet and keeps it in ~/file when it is valid.
+    // POST /Home/process checks an uploaded sheet and keeps it in ~/file when it is valid.
     public class ExcelUploadTests
     {
         const string Xls = "application/vnd.ms-excel";
@@ -98,7 +98,7 @@ namespace NDV.Tests
         }
     }
 
-    // Job 18: GET /Home/generateFile?y= rewrites ~/file/template.xls for an attribute.
+    // GET /Home/generateFile?y= rewrites ~/file/template.xls for an attribute.
     [Collection("db")]
     public class ExcelTemplateTests
     {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace NDV.Tests
 {
-    // Jobs 20-26: the maps. A map action gets the session's map named by the field "map" and the
+    // The maps. A map action gets the session's map named by the field "map" and the
     // repeated fields "args" through MapActionFilter, as the site's map client sends them.
     public class MapTests
     {
@@ -153,8 +153,9 @@ namespace NDV.Tests
         }
     }
 
-    // Jobs 22 and 26 read the figures and DbfToNDV of App_Data/sample.sql: Punjab's male figures share
-    // Education 23/24/25/26 % (Primary..Graduate) and Religion 32/33/34 % (Muslim..Hindu).
+    // The figures on the map and the coloured areas read the figures and DbfToNDV of App_Data/sample.sql:
+    // Punjab's male figures share Education 23/24/25/26 % (Primary..Graduate) and Religion 32/33/34 %
+    // (Muslim..Hindu).
     [Collection("db")]
     public class MapFigureTests
     {
